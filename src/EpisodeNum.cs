@@ -1,0 +1,1870 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Xml;
+using FENRIREL.common.xml;
+using FENRIREL.common;
+using System.Text.RegularExpressions;
+using System.Linq;
+
+namespace FENRIREL.common.xmltv
+{
+    /// <summary>
+    /// A episode-num element.
+    /// </summary>
+    public class EpisodeNum : BaseXmltv_Super
+    {
+        #region PrivateFields-----------------------------------------
+
+        /// <summary>
+        /// int.MinValue marks a field as unset. Every reader below tests for it, so a real value
+        /// can never be int.MinValue.
+        /// </summary>
+        private int _Series = int.MinValue;
+
+        private int _SeriesTotal = int.MinValue;
+
+        private int _Episode = int.MinValue;
+
+        private int _EpisodeTotal = int.MinValue;
+
+        private int _Part = int.MinValue;
+
+        private int _PartTotal = int.MinValue;
+
+        #endregion
+
+
+        #region PublicProperties--------------------------------------
+
+        public int Series
+        {
+            get
+            {
+                return this._Series;
+            }
+
+            set
+            {
+                // Clearing the raw base value makes later output come from the numeric fields
+                // rather than from stale imported text. The same holds for every setter below.
+                base.Value = null;
+                this._Series = value;
+            }
+        }
+
+        public int SeriesTotal
+        {
+            get
+            {
+                return this._SeriesTotal;
+            }
+
+            set
+            {
+                base.Value = null;
+                this._SeriesTotal = value;
+            }
+        }
+
+        public int Episode
+        {
+            get
+            {
+                return this._Episode;
+            }
+
+            set
+            {
+                base.Value = null;
+                this._Episode = value;
+            }
+        }
+
+        public int EpisodeTotal
+        {
+            get
+            {
+                return this._EpisodeTotal;
+            }
+
+            set
+            {
+                base.Value = null;
+                this._EpisodeTotal = value;
+            }
+        }
+
+        public int Part
+        {
+            get
+            {
+                return this._Part;
+            }
+
+            set
+            {
+                base.Value = null;
+                this._Part = value;
+            }
+        }
+
+        public int PartTotal
+        {
+            get
+            {
+                return this._PartTotal;
+            }
+
+            set
+            {
+                base.Value = null;
+                this._PartTotal = value;
+            }
+        }
+
+        /// <summary>
+        /// Gives the share of the six numeric fields that are set, from 0 to 1. For example, with
+        /// Series, Episode and EpisodeTotal set the result is 3 / 6 = 0.5.
+        /// </summary>
+        public float SubPartsRatio
+        {
+            get
+            {
+                float iNom = 0;
+
+                if (int.MinValue != this.Series)
+                {
+                    iNom++;
+                }
+
+                if (int.MinValue != this.SeriesTotal)
+                {
+                    iNom++;
+                }
+
+                if (int.MinValue != this.Episode)
+                {
+                    iNom++;
+                }
+
+                if (int.MinValue != this.EpisodeTotal)
+                {
+                    iNom++;
+                }
+
+                if (int.MinValue != this.Part)
+                {
+                    iNom++;
+                }
+
+                if (int.MinValue != this.PartTotal)
+                {
+                    iNom++;
+                }
+
+                // Dividing by the double 6d keeps the fraction. Integer division would round every
+                // partial count down to 0.
+                return (float)(iNom / 6d);
+            }
+        }
+        public string Value
+        {
+            get
+            {
+                // A null system falls to the default branch of the writer, so this returns the raw
+                // base value unchanged.
+                this.Convert(null, null, out string iAttrVal, out string iVal);
+                return iVal;
+            }
+
+            set
+            {
+                // The raw text is stored first because Import reads base.Value back as its input.
+                base.Value = value;
+                this.Import(this.GetAttribute(Attr_System), base.Value);
+            }
+        }
+
+        public string System
+        {
+            get
+            {
+                return this.GetAttribute(Attr_System);
+            }
+
+            set
+            {
+                // The attribute changes first, so the stored raw value is reparsed under the new
+                // system. A value that does not parse under it leaves every field unset.
+                this.SetAttribute(Attr_System, value);
+
+                this.Import(this.GetAttribute(Attr_System), base.Value);
+            }
+        }
+        #endregion
+
+
+        #region PublicMethods-----------------------------------------
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="system"></param>
+        public EpisodeNum(string value, string system) : base(Element_EpisodeNum, 
+                                                                new List<string> { Attr_System }, 
+                                                                value, 
+                                                                new Dictionary<string, string> { { Attr_System, system } })
+        {
+            // The fields are reset before parsing so that nothing from a failed earlier state
+            // survives. Import also resets them itself.
+            this.InitVars();
+            this.Import(system, value);
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="el"></param>
+        public EpisodeNum(XmlElement el) : base(Element_EpisodeNum, 
+                                                new List<string> { Attr_System }, 
+                                                el)
+        {
+            this.InitVars();
+            // A parse failure here only resets the fields, so the element keeps its raw text and
+            // attributes.
+            this.Import(el);
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="attrList"></param>
+        public EpisodeNum(string value = null, Dictionary<string, string> attrList = null) : base(Element_EpisodeNum, 
+                                                                                                    new List<string> {
+                                                                                                            Attr_System }, 
+                                                                                                    value, 
+                                                                                                    attrList)
+        {
+            this.InitVars();
+        }
+
+
+        /// <summary>
+        /// Parse a XML structure and import all parameters
+        /// </summary>
+        /// <param name="el"></param>
+        public void Import(XmlElement el)
+        {
+            // The base import loads the attributes and raw text that the parse below reads.
+            base.Import(el);
+            try
+            {
+                this.Convert(this.GetAttribute(Attr_System), base.Value, null);
+            }
+            catch (ArgumentException)
+            {
+                this.InitVars();
+            }
+        }
+
+
+        /// <summary>
+        /// Import a different system
+        /// </summary>
+        /// <param name="system"></param>
+        /// <param name="value"></param>
+        /// <param name="pattern"></param>
+        public bool Import(string system, string value, string pattern = null)
+        {
+            bool res = false;
+            try
+            {
+                // The fields are reset first because the parsers only fill a field while it is
+                // still unset. Leftover values would otherwise trip the consistency checks.
+                this.InitVars();
+                base.Value = value;
+                // The system string is written under Attr_Value, not Attr_System, so the System
+                // property is left untouched by this call.
+                this.SetAttribute(Attr_Value, system);
+                this.Convert(system, value, pattern);
+                res = true;
+            }
+            catch (Exception)
+            {
+                // A partial parse can leave some fields filled, so they are cleared again to keep
+                // the object in the all-unset state.
+                this.InitVars();
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Static function, returns supported attribute list
+        /// </summary>
+        /// <returns></returns>
+        public static List<string> SupportedAttributes()
+        {
+            return new List<string> { Attr_System };
+        }
+
+        /// <summary>
+        /// Parse an external value and check if it matches the Xmltv_ns xsd definition
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        public static bool IsValidXmltv_ns(string value)
+        {
+            // A throwaway instance is used so that validation never touches any caller's object.
+            EpisodeNum tmp = new EpisodeNum();
+            try
+            {
+                // An invalid value throws ArgumentException here, and that decides the result. On
+                // this path Convert_Xmltv_ns also switches the scratch instance's system
+                // attribute, which is harmless because the instance is discarded.
+                tmp.Convert(Xmltv_ns, value);
+                return true;
+            }
+            catch (ArgumentException)
+            { }
+            return false;
+        }
+
+        /// <summary>
+        /// Parse an external value and returns an EpisodeNum
+        /// </summary>
+        /// <param name="system"></param>
+        /// <param name="value"></param>
+        /// <param name="pattern"></param>
+        /// <returns></returns>
+        public static EpisodeNum Parse(string system, string value, string pattern = null)
+        {
+            // Parse never fails. On bad input the result simply has every numeric field unset.
+            EpisodeNum res = new EpisodeNum();
+            res.Import(system, value, pattern);
+            return res;
+        }
+
+        /// <summary>
+        /// Parse an external value and returns an EpisodeNum
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="result"></param>
+        /// <returns></returns>
+        public static bool TryParse(string system, string value, out EpisodeNum result)
+        {
+            return EpisodeNum.TryParse(system, value, null, out result);
+        }
+
+        /// <summary>
+        /// Parse an external value and returns an EpisodeNum
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="pattern"></param>
+        /// <param name="result"></param>
+        /// <returns></returns>
+        public static bool TryParse(string systems, string value, string pattern, out EpisodeNum result)
+        {
+            // Import catches every exception itself, so this path returns true with a non-null
+            // result even when the value did not parse.
+            bool res = false;
+            try
+            {
+                result = new EpisodeNum();
+                result.Import(systems, value, pattern);
+                res = true;
+            }
+            catch (Exception)
+            {
+                result = null;
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Represents the value with the attribute value system
+        /// </summary>
+        /// <returns></returns>
+        public override string ToString()
+        {
+            return this.ToString(null, null);
+        }
+
+        /// <summary>
+        /// Represents the value with the requested value system
+        /// </summary>
+        /// <param name="system"></param>
+        /// <param name="pattern"></param>
+        /// <returns></returns>
+        public string ToString(string system, string pattern = null)
+        {
+            // The system argument picks the output notation. Null or an unknown system returns the
+            // raw base value.
+            this.Convert(system, pattern, out string iVal, out string iValue);
+            return iValue;
+        }
+
+        /// <summary>
+        /// Export as an XML element
+        /// </summary>
+        /// <param name="doc"></param>
+        /// <returns></returns>
+        public XmlElement Export(XmlDocument doc)
+        {
+            // Passing the Null constant gives no recognised system, so the raw base value is
+            // written back unchanged.
+            return this.Export(doc, EpisodeNum.Null, null);
+        }
+
+        /// <summary>
+        /// Export as an XML element
+        /// </summary>
+        /// <param name="iDoc"></param>
+        /// <param name="system"></param>
+        /// <param name="pattern"></param>
+        /// <returns></returns>
+        public XmlElement Export(XmlDocument iDoc, string system, string pattern = null)
+        {
+            XmlElement el = base.Export(iDoc);
+            if (null != el)
+            {
+                // The element is rebuilt from the numeric fields in the requested notation,
+                // replacing the text set by the base export.
+                this.Convert(system, pattern, out string iAttrVal, out string iVal);
+                // An empty rendering drops the whole element instead of emitting an empty
+                // episode-num tag.
+                if(string.IsNullOrWhiteSpace(iVal))
+                {
+                    el = null;
+                }else
+                {
+                    el.InnerText = iVal;
+                }
+            }
+            return el;
+        }
+        #endregion
+
+
+        #region PrivateTPLs-------------------------------------------
+        /// <summary>
+        /// Init all variables to default
+        /// </summary>
+        private void InitVars()
+        {
+            // Resets to the unset marker that SubPartsRatio, the writers and the consistency
+            // checks all test for.
+            this._Series = int.MinValue;
+            this._SeriesTotal = int.MinValue;
+            this._Episode = int.MinValue;
+            this._EpisodeTotal = int.MinValue;
+            this._Part = int.MinValue;
+            this._PartTotal = int.MinValue;
+
+        }
+
+        /// <summary>
+        /// Parses a value under the named system. The name is trimmed and lower-cased, so the case
+        /// constants must be lower case. An unknown system parses nothing and leaves every field
+        /// unset.
+        /// </summary>
+        private void Convert(string aSystem, string aVal, string aPattern = null)
+        {
+            string tAttrVal = EpisodeNum.Null;
+            if (null != aSystem)
+            {
+                tAttrVal = aSystem.Trim().ToLowerInvariant();
+            }
+
+            switch (tAttrVal)
+            {
+                case Xmltv_ns:
+                    {
+                        this.Convert_Xmltv_ns(aVal);
+                    }
+                    break;
+
+                case DDPlusStars:
+                    {
+                        // With no custom pattern, the built-in group regexes are applied.
+                        // Otherwise the pattern is first turned into a regex.
+                        if (string.IsNullOrEmpty(aPattern))
+                        {
+                            this.Convert_DDPlusStars(aVal,
+                                                        EpisodeNum.DDD_RegexGroup,
+                                                        EpisodeNum.DD_RegexGroup,
+                                                        EpisodeNum.SD_RegexGroup);
+                        }
+                        else
+                        {
+                            this.Convert_DDPlusStarsPattern(aVal, aPattern);
+                        }
+                    }
+                    break;
+
+                default:
+                    {
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Renders the numeric fields in the requested notation and reports the system name used.
+        /// An empty system falls back to the raw base value and the current attribute.
+        /// </summary>
+        private void Convert(string aAttrVal, string aVal, out string aAttrValue, out string iValue)
+        {
+            if (string.IsNullOrEmpty(aAttrVal))
+            {
+                aAttrVal = EpisodeNum.Null;
+            }
+
+            switch (aAttrVal.ToLowerInvariant())
+            {
+                case Xmltv_ns:
+                    {
+                        iValue = this.Convert_Xmltv_ns();
+                        aAttrValue = EpisodeNum.Xmltv_ns;
+                    }
+                    break;
+
+                case DDPlusStars:
+                    {
+                        iValue = this.Convert_DDPlusStars(aVal);
+                        aAttrValue = EpisodeNum.DDPlusStars;
+                    }
+                    break;
+                case TiVoAndDDPlusStars:
+                    {
+                        // The combined notation is the zero-based form, a joining constant, then
+                        // the star form built from the default template.
+                        iValue = this.Convert_Xmltv_ns();
+                        iValue += EpisodeNum.TiVoAndDDPlusStars_And;
+                        iValue += this.Convert_DDPlusStars(null);
+                        aAttrValue = EpisodeNum.TiVoAndDDPlusStars;
+                    }
+                    break;
+
+                default:
+                    {
+                        iValue = base.Value;
+                        aAttrValue = this.GetAttribute(Attr_System);
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Builds regex fragments from a star template, sorting each placeholder into one of three
+        /// outputs. Throws FormatException when placeholders appear in a disallowed order.
+        /// </summary>
+        private bool Convert_DDPlusStars(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
+        {
+            aValue = EpisodeNum.Null;
+            aSVal = EpisodeNum.Null;
+            aSMaxVal = EpisodeNum.Null;
+
+            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            MatchCollection matches = rex.Matches(aVal);
+
+            if (0 < matches.Count)
+            {
+                Match matDDD = null;
+                Match matDD = null;
+                Match matSD = null;
+                Match matSDMax = null;
+                Match matSDAbs = null;
+                Match matSDMaxAbs = null;
+
+                // Every match is visited once for each named group that succeeded, so the last
+                // match of each kind wins.
+                foreach (Match mat in matches)
+                {
+                    foreach (string iVal in rex.GetGroupNames())
+                    {
+                        if ((!Regex.IsMatch(iVal, EpisodeNum.DEFAULT_GROUPS_REGEX))
+                            && mat.Groups[iVal].Success)
+                        {
+                            // The buckets are chosen by prefix, and the order of these tests
+                            // matters. A prefix that is itself the start of a longer one has to be
+                            // tested after it.
+                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            {
+                                matSD = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            {
+                                matDD = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            {
+                                matSDMaxAbs = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            {
+                                matSDMax = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            {
+                                matSDAbs = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            {
+                                matDDD = mat;
+                            }
+                        }
+                    }
+                }
+
+                // The paired checks below only run when both ends of a pair were found. An order
+                // violation between unpaired kinds passes silently.
+                if (null != matSD
+                    && null != matDD)
+                {
+
+                    if (matSD.Index < matDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DD_Msg));
+                    }
+
+                    if (null != matSDMax
+                        && matSDMax.Index > matDD.Index
+                        && matSDMax.Index < matSD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DD_Msg));
+                    }
+
+                    if (null != matSDMaxAbs
+                        && matSDMaxAbs.Index > matDD.Index
+                        && matSDMaxAbs.Index < matSD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DD_Msg));
+                    }
+
+                    if (null != matDDD
+                        && matDDD.Index > matDD.Index
+                        && matDDD.Index < matSD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_DD_Msg));
+                    }
+
+                    if (null != matSDAbs
+                        && matSDAbs.Index > matDD.Index
+                        && matSDAbs.Index < matSD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Absolute_Before_DD_Msg));
+                    }
+                }
+
+
+                if (null != matSDMaxAbs
+                    && null != matSDMax)
+                {
+
+                    if (matSDMaxAbs.Index < matSDMax.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Absolute_Msg));
+                    }
+
+                    if (null != matDD
+                        && matDD.Index > matSDMax.Index
+                        && matDD.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Absolute_Msg));
+                    }
+
+                    if (null != matSD
+                        && matSD.Index > matSDMax.Index
+                        && matSD.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_SD_Max_Msg));
+                    }
+
+                    if (null != matDDD
+                        && matDDD.Index > matSDMax.Index
+                        && matDDD.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_SD_Max_Msg));
+                    }
+
+                    if (null != matSDAbs
+                        && matSDAbs.Index > matSDMax.Index
+                        && matSDAbs.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Max_Msg));
+                    }
+                }
+
+                if (null != matSDAbs
+                    && null != matDDD)
+                {
+
+                    if (matSDAbs.Index < matDDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Max_Msg));
+                    }
+
+                    if (null != matDD
+                        && matDD.Index > matDDD.Index
+                        && matDD.Index < matSDAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Max_Absolute_Before_DD_Msg));
+                    }
+
+                    if (null != matSD
+                        && matSD.Index > matDDD.Index
+                        && matSD.Index < matSDAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Msg));
+                    }
+
+                    if (null != matSDMax
+                        && matSDMax.Index > matDDD.Index
+                        && matSDMax.Index < matSDAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Max_Msg));
+                    }
+
+                    if (null != matSDMaxAbs
+                        && matSDMaxAbs.Index > matDDD.Index
+                        && matSDMaxAbs.Index < matSDAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DDD_Max_Msg));
+                    }
+                }
+
+                List<Match> lst = new List<Match>();
+                if (null != matDD)
+                {
+                    lst.Add(matDD);
+                }
+                if (null != matSD)
+                {
+                    lst.Add(matSD);
+                }
+                if (null != matSDMax)
+                {
+                    lst.Add(matSDMax);
+                }
+                if (null != matSDMaxAbs)
+                {
+                    lst.Add(matSDMaxAbs);
+                }
+                if (null != matDDD)
+                {
+                    lst.Add(matDDD);
+                }
+                if (null != matSDAbs)
+                {
+                    lst.Add(matSDAbs);
+                }
+
+                // The fragments are assembled in source order, so the literal text between
+                // placeholders comes out in template order.
+                lst.Sort((a, b) => a.Index.CompareTo(b.Index));
+
+                int iLast = 0;
+                foreach (Match mat in lst)
+                {
+                    // iLast only advances past recognised placeholders, so text from skipped
+                    // matches is carried into the next fragment.
+                    String tVal = aVal.Substring(iLast, mat.Index - iLast);
+
+                    tVal = tVal.ToLowerInvariant();
+                    // Spaces in the literal text become a zero-or-more group, which lets input
+                    // with different spacing still match.
+                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+                    tVal += EpisodeNum.DDPlusStars_RegexStart + mat.Value + EpisodeNum.DDPlusStars_RegexEnd;
+
+                    if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                    {
+                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                    {
+                        aValue += tVal;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                    {
+                        aSVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                    {
+                        aSVal += tVal;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                    {
+                        aSMaxVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                    {
+                        aSMaxVal += tVal;
+                    }
+                    else
+                    {
+                        continue;
+                    }
+
+                    iLast = mat.Index + mat.Value.Length;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Mirrors the method above for the combined notation, with its own assignment of prefixes
+        /// to buckets. Returns false when the template has no placeholders.
+        /// </summary>
+        private bool Convert_TiVoAndDDPlusStars(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
+        {
+            bool res = false;
+            aValue = EpisodeNum.Null;
+            aSVal = EpisodeNum.Null;
+            aSMaxVal = EpisodeNum.Null;
+            int iLast = 0;
+
+            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            MatchCollection matches = rex.Matches(aVal);
+
+            if (0 < matches.Count)
+            {
+                Match matDD = null;
+                Match matSD = null;
+                Match matDDD = null;
+                Match matSDMax = null;
+                Match matSDAbs = null;
+                Match matSDMaxAbs = null;
+
+                foreach (Match mat in matches)
+                {
+                    foreach (string iVal in rex.GetGroupNames())
+                    {
+                        if ((!Regex.IsMatch(iVal, EpisodeNum.DEFAULT_GROUPS_REGEX))
+                            && mat.Groups[iVal].Success)
+                        {
+                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            {
+                                matDD = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            {
+                                matSD = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            {
+                                matDDD = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            {
+                                matSDAbs = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            {
+                                matSDMaxAbs = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            {
+                                matSDMax = mat;
+                            }
+                        }
+                    }
+                }
+
+                if (null != matDD
+                    && null != matSD)
+                {
+
+                    if (matDD.Index < matSD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DD_Msg));
+                    }
+
+                    if (null != matSDAbs
+                        && matSDAbs.Index > matSD.Index
+                        && matSDAbs.Index < matDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DD_Msg));
+                    }
+
+                    if (null != matDDD
+                        && matDDD.Index > matSD.Index
+                        && matDDD.Index < matDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DD_Msg));
+                    }
+
+                    if (null != matSDMax
+                        && matSDMax.Index > matSD.Index
+                        && matSDMax.Index < matDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_DD_Msg));
+                    }
+
+                    if (null != matSDMaxAbs
+                        && matSDMaxAbs.Index > matSD.Index
+                        && matSDMaxAbs.Index < matDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Absolute_Before_DD_Msg));
+                    }
+                }
+
+
+                if (null != matDDD
+                    && null != matSDAbs)
+                {
+
+                    if (matDDD.Index < matSDAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Absolute_Msg));
+                    }
+
+                    if (null != matSD
+                        && matSD.Index > matSDAbs.Index
+                        && matSD.Index < matDDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Absolute_Msg));
+                    }
+
+                    if (null != matDD
+                        && matDD.Index > matSDAbs.Index
+                        && matDD.Index < matDDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_SD_Max_Msg));
+                    }
+
+                    if (null != matSDMax
+                        && matSDMax.Index > matSDAbs.Index
+                        && matSDMax.Index < matDDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_SD_Max_Msg));
+                    }
+
+                    if (null != matSDMaxAbs
+                        && matSDMaxAbs.Index > matSDAbs.Index
+                        && matSDMaxAbs.Index < matDDD.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Max_Msg));
+                    }
+                }
+
+                if (null != matSDMaxAbs
+                    && null != matSDMax)
+                {
+
+                    if (matSDMaxAbs.Index < matSDMax.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Max_Msg));
+                    }
+
+                    if (null != matSD
+                        && matSD.Index > matSDMax.Index
+                        && matSD.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Max_Absolute_Before_DD_Msg));
+                    }
+
+                    if (null != matDD
+                        && matDD.Index > matSDMax.Index
+                        && matDD.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Msg));
+                    }
+
+                    if (null != matSDAbs
+                        && matSDAbs.Index > matSDMax.Index
+                        && matSDAbs.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Max_Msg));
+                    }
+
+                    if (null != matDDD
+                        && matDDD.Index > matSDMax.Index
+                        && matDDD.Index < matSDMaxAbs.Index)
+                    {
+                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DDD_Max_Msg));
+                    }
+                }
+
+                List<Match> lst = new List<Match>();
+                if (null != matSD)
+                {
+                    lst.Add(matSD);
+                }
+                if (null != matDD)
+                {
+                    lst.Add(matDD);
+                }
+                if (null != matSDAbs)
+                {
+                    lst.Add(matSDAbs);
+                }
+                if (null != matDDD)
+                {
+                    lst.Add(matDDD);
+                }
+                if (null != matSDMax)
+                {
+                    lst.Add(matSDMax);
+                }
+                if (null != matSDMaxAbs)
+                {
+                    lst.Add(matSDMaxAbs);
+                }
+
+                lst.Sort((a, b) => a.Index.CompareTo(b.Index));
+
+                foreach (Match mat in lst)
+                {
+                    String tVal = aVal.Substring(iLast, mat.Index - iLast);
+
+                    tVal = tVal.ToLowerInvariant();
+                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+                    tVal += EpisodeNum.DDPlusStars_RegexStart + mat.Value + EpisodeNum.DDPlusStars_RegexEnd;
+
+                    if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                    {
+                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                    {
+                        aValue += tVal;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                    {
+                        aSVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                    {
+                        aSVal += tVal;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                    {
+                        aSMaxVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                    {
+                        aSMaxVal += tVal;
+                    }
+                    else
+                    {
+                        continue;
+                    }
+
+                    iLast = mat.Index + mat.Value.Length;
+                }
+                res = true;
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Turns a pattern string into one regex. The literal text is escaped, each placeholder
+        /// becomes a capture group, and any trailing text is added after the last placeholder.
+        /// Returns false when the pattern has no placeholders, and the caller then parses nothing.
+        /// </summary>
+        private bool Convert_DDPlusStars(string aVal, out string aValue)
+        {
+            bool res = false;
+            aValue = EpisodeNum.Null;
+
+            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            MatchCollection matches = rex.Matches(aVal);
+
+            if (0 < matches.Count)
+            {
+                Match matDD = null;
+                Match matSD = null;
+                Match matDDD = null;
+                Match matSDMax = null;
+                Match matSDAbs = null;
+                Match matSDMaxAbs = null;
+
+                foreach (Match mat in matches)
+                {
+                    foreach (string iVal in rex.GetGroupNames())
+                    {
+                        if ((!Regex.IsMatch(iVal, EpisodeNum.DEFAULT_GROUPS_REGEX))
+                            && mat.Groups[iVal].Success)
+                        {
+                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            {
+                                matSD = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            {
+                                matDD = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            {
+                                matSDMaxAbs = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            {
+                                matSDMax = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            {
+                                matSDAbs = mat;
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            {
+                                matDDD = mat;
+                            }
+                        }
+                    }
+                }
+
+                List<Match> lst = new List<Match>();
+                if (null != matDD)
+                {
+                    lst.Add(matDD);
+                }
+                if (null != matSD)
+                {
+                    lst.Add(matSD);
+                }
+                if (null != matSDMax)
+                {
+                    lst.Add(matSDMax);
+                }
+                if (null != matSDMaxAbs)
+                {
+                    lst.Add(matSDMaxAbs);
+                }
+                if (null != matDDD)
+                {
+                    lst.Add(matDDD);
+                }
+                if (null != matSDAbs)
+                {
+                    lst.Add(matSDAbs);
+                }
+
+                lst.Sort((a, b) => a.Index.CompareTo(b.Index));
+
+                int iLast = 0;
+                for (int i = 0; i < lst.Count; i++)
+                {
+                    var mat = lst[i];
+                    string tVal = aVal.Substring(iLast, mat.Index - iLast);
+
+                    // The literal text is escaped before the placeholders are joined in, so regex
+                    // metacharacters in the pattern match themselves. The backslash comes first in
+                    // this list so that escapes added later are not doubled.
+                    char[] chars = { '\\', '*', '+', '?', '|', '{', '}', '[', ']', '(', ')', '^', '$', '.', '#' };
+                    foreach (var c in chars)
+                    {
+                        tVal = tVal.Replace(c.ToString(), EpisodeNum.DDPlusStars_RegexEscape + c.ToString());
+                    }
+
+                    // Existing whitespace classes collapse to a plain space first, so both forms
+                    // end up as the same zero-or-more group.
+                    tVal = Regex.Replace(tVal, EpisodeNum.Space_RegexGroup, EpisodeNum.Space);
+                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+
+                    tVal += EpisodeNum.DDPlusStars_RegexCaptureStart + mat.Value + EpisodeNum.DDPlusStars_RegexEnd;
+
+                    // Text after the last placeholder is only added on the final pass, so the
+                    // trailing literal is not dropped.
+                    if (lst.Count - 1 == i)
+                    {
+                        string tVal2 = aVal.Substring(mat.Index + mat.Value.Length);
+                        foreach (var c in chars)
+                        {
+                            tVal2 = tVal2.Replace(c.ToString(), EpisodeNum.DDPlusStars_RegexEscape + c.ToString());
+                        }
+                        tVal2 = Regex.Replace(tVal2, EpisodeNum.Space_RegexGroup, EpisodeNum.Space);
+                        tVal2 = tVal2.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+
+                        tVal += tVal2;
+                    }
+
+                    tVal += EpisodeNum.STMT_RK_End;
+
+                    if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                    {
+                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                    {
+                        aValue += tVal;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                    {
+                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                    {
+                        aValue += tVal;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                    {
+                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                    }
+                    else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                    {
+                        aValue += tVal;
+                    }
+                    else
+                    {
+                        continue;
+                    }
+
+                    iLast = mat.Index + mat.Value.Length;
+                }
+                res = true;
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Parses a value against a custom pattern. If the pattern holds no placeholders, nothing
+        /// is parsed and no error is raised.
+        /// </summary>
+        private void Convert_DDPlusStarsPattern(string iVal, string aPattern)
+        {
+            string tRegEx;
+            if (this.Convert_DDPlusStars(aPattern, out tRegEx))
+            {
+                this.Convert_DDPlusStars(iVal, tRegEx);
+            }
+        }
+
+
+        /// <summary>
+        /// Applies three regexes to the value. At least one must match, every repeat of a field
+        /// must agree, and the totals are checked at the end.
+        /// </summary>
+        private void Convert_DDPlusStars(string iVal, string aRegEx1, string aRegEx2, string aRegEx3)
+        {
+            bool bFound = false;
+
+            Dictionary<string, Regex> rexList = new Dictionary<string, Regex>();
+            Dictionary<string, MatchCollection> matchList = new Dictionary<string, MatchCollection>();
+
+            rexList.Add(EpisodeNum.DDPlusStars_Num_CaptureGroup, new Regex(aRegEx1));
+            rexList.Add(EpisodeNum.DDPlusStars_SNum_CaptureGroup, new Regex(aRegEx2));
+            rexList.Add(EpisodeNum.DDPlusStars_SMax_CaptureGroup, new Regex(aRegEx3));
+
+            matchList.Add(EpisodeNum.DDPlusStars_Num_CaptureGroup, rexList[EpisodeNum.DDPlusStars_Num_CaptureGroup].Matches(iVal));
+            matchList.Add(EpisodeNum.DDPlusStars_SNum_CaptureGroup, rexList[EpisodeNum.DDPlusStars_SNum_CaptureGroup].Matches(iVal));
+            matchList.Add(EpisodeNum.DDPlusStars_SMax_CaptureGroup, rexList[EpisodeNum.DDPlusStars_SMax_CaptureGroup].Matches(iVal));
+
+            foreach (var mc in matchList)
+            {
+                if (mc.Value.Count > 0)
+                {
+                    bFound = true;
+                    break;
+                }
+            }
+
+            // The value is only rejected when none of the three regexes matches at all.
+            if (!bFound)
+            {
+                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_Value_InvalidFormat, iVal));
+            }
+
+            foreach (var mc in matchList)
+            {
+                foreach (Match iMatch in mc.Value)
+                {
+                    foreach (string iKey in rexList[mc.Key].GetGroupNames())
+                    {
+                        if ((iMatch.Groups[iKey].Success) && (!Regex.IsMatch(iKey, EpisodeNum.DEFAULT_GROUPS_REGEX)))
+                        {
+                            // The group name encodes both the field kind and its numbering offset.
+                            // A name in the wrong form is a pattern error, not a value error.
+                            Match iMatch2 = Regex.Match(iKey, EpisodeNum.DDPlusStars_NumType_RegEx);
+
+                            if (!iMatch2.Success)
+                            {
+                                throw new FormatException(string.Format(EpisodeNum.DDPlusStars_NumType_InvalidFormat, iKey));
+                            }
+
+                            // The offset turns a number from the value into the one-based number
+                            // stored in the field.
+                            int tMod = int.Parse(iMatch2.Groups[EpisodeNum.DDPlusStars_NumMod_GroupName].Value);
+
+                            int tDDPlusStarsType = 0;
+
+                            string tValType = iMatch2.Groups[EpisodeNum.DDPlusStars_NumType_GroupName].Value;
+
+                            switch (tValType)
+                            {
+                                case EpisodeNum.Num:
+                                    {
+                                        tDDPlusStarsType = 1;
+                                    }
+                                    break;
+                                case EpisodeNum.SNum:
+                                    {
+                                        tDDPlusStarsType = 2;
+                                    }
+                                    break;
+                                case EpisodeNum.SMax:
+                                    {
+                                        tDDPlusStarsType = 3;
+                                    }
+                                    break;
+                                case EpisodeNum.DD:
+                                    {
+                                        tDDPlusStarsType = 4;
+                                    }
+                                    break;
+                                case EpisodeNum.SD:
+                                    {
+                                        tDDPlusStarsType = 5;
+                                    }
+                                    break;
+                                case EpisodeNum.DDD:
+                                    {
+                                        tDDPlusStarsType = 6;
+                                    }
+                                    break;
+                            }
+
+                            switch (tDDPlusStarsType)
+                            {
+                                case 1:
+                                    {
+                                        int tVal;
+                                        if (int.TryParse(iMatch.Groups[iKey].Value, out tVal))
+                                        {
+                                            // The stored number is raw + (1 - mod). For example, a
+                                            // raw 0 with mod 0 is stored as 1, and a raw 3 with
+                                            // mod 1 is stored as 3.
+                                            tVal = tVal + (1 - tMod);
+                                            // The first occurrence sets the field. A later
+                                            // occurrence with a different number rejects the whole
+                                            // value.
+                                            if (int.MinValue == this._Series)
+                                            {
+                                                this._Series = tVal;
+                                            }
+                                            else if (tVal != this._Series)
+                                            {
+                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameValue_NotMatch, iVal));
+                                            }
+                                        }
+                                    }
+                                    break;
+                                case 2:
+                                    {
+                                        int tVal;
+                                        if (int.TryParse(iMatch.Groups[iKey].Value, out tVal))
+                                        {
+                                            tVal = tVal + (1 - tMod);
+                                            if (int.MinValue == this._SeriesTotal)
+                                            {
+                                                this._SeriesTotal = tVal;
+                                            }
+                                            else if (tVal != this._SeriesTotal)
+                                            {
+                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameSeriesTotal_NotMatch, iVal));
+                                            }
+                                        }
+                                    }
+                                    break;
+                                case 3:
+                                    {
+                                        int tVal;
+                                        if (int.TryParse(iMatch.Groups[iKey].Value, out tVal))
+                                        {
+                                            tVal = tVal + (1 - tMod);
+                                            if (int.MinValue == this._Episode)
+                                            {
+                                                this._Episode = tVal;
+                                            }
+                                            else if (tVal != this._Episode)
+                                            {
+                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisode_NotMatch, iVal));
+                                            }
+                                        }
+                                    }
+                                    break;
+                                case 4:
+                                    {
+                                        int tVal;
+                                        if (int.TryParse(iMatch.Groups[iKey].Value, out tVal))
+                                        {
+                                            tVal = tVal + (1 - tMod);
+                                            if (int.MinValue == this._EpisodeTotal)
+                                            {
+                                                this._EpisodeTotal = tVal;
+                                            }
+                                            else if (tVal != this._EpisodeTotal)
+                                            {
+                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisodeTotal_NotMatch, iVal));
+                                            }
+                                        }
+                                    }
+                                    break;
+                                case 5:
+                                    {
+                                        int tVal;
+                                        if (int.TryParse(iMatch.Groups[iKey].Value, out tVal))
+                                        {
+                                            tVal = tVal + (1 - tMod);
+                                            if (int.MinValue == this._Part)
+                                            {
+                                                this._Part = tVal;
+                                            }
+                                            else if (tVal != this._Part)
+                                            {
+                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePart_NotMatch, iVal));
+                                            }
+                                        }
+                                    }
+                                    break;
+                                case 6:
+                                    {
+                                        int tVal;
+                                        if (int.TryParse(iMatch.Groups[iKey].Value, out tVal))
+                                        {
+                                            tVal = tVal + (1 - tMod);
+                                            if (int.MinValue == this._PartTotal)
+                                            {
+                                                this._PartTotal = tVal;
+                                            }
+                                            else if (tVal != this._PartTotal)
+                                            {
+                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePartTotal_NotMatch, iVal));
+                                            }
+                                        }
+                                    }
+                                    break;
+                            }
+                        }
+                    }
+                }
+            }
+
+            // The range check runs only after every match has been applied, so a total given after
+            // its number is still compared against it.
+            this.VerifyDDPlusStars(iVal);
+        }
+
+        private void Convert_DDPlusStars(string iVal, string aRegEx)
+        {
+            // Custom patterns match case-insensitively, unlike the built-in regexes.
+            Regex rex = new Regex(aRegEx, RegexOptions.IgnoreCase);
+            MatchCollection matches = rex.Matches(iVal);
+            // A pattern that matches nothing rejects the value with ArgumentException, which
+            // Import turns into the all-unset state.
+            if (0 >= matches.Count)
+            {
+                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_Pattern_NoMatch, iVal));
+            }
+
+            foreach (Match mat in matches)
+            {
+                foreach (string iKey in rex.GetGroupNames())
+                {
+                    if ((mat.Groups[iKey].Success) && (!Regex.IsMatch(iKey, EpisodeNum.DEFAULT_GROUPS_REGEX)))
+                    {
+                        Match iMatch2 = Regex.Match(iKey, EpisodeNum.DDPlusStars_NumType_RegEx);
+
+                        if (!iMatch2.Success)
+                        {
+                            throw new FormatException(string.Format(EpisodeNum.DDPlusStars_NumType_InvalidFormat, iKey));
+                        }
+
+                        int tMod = int.Parse(iMatch2.Groups[EpisodeNum.DDPlusStars_NumMod_GroupName].Value);
+
+                        int tDDPlusStarsType = 0;
+
+                        string tValType = iMatch2.Groups[EpisodeNum.DDPlusStars_NumType_GroupName].Value;
+
+                        switch (tValType)
+                        {
+                            case EpisodeNum.Num:
+                                {
+                                    tDDPlusStarsType = 1;
+                                }
+                                break;
+                            case EpisodeNum.SNum:
+                                {
+                                    tDDPlusStarsType = 2;
+                                }
+                                break;
+                            case EpisodeNum.SMax:
+                                {
+                                    tDDPlusStarsType = 3;
+                                }
+                                break;
+                            case EpisodeNum.DD:
+                                {
+                                    tDDPlusStarsType = 4;
+                                }
+                                break;
+                            case EpisodeNum.SD:
+                                {
+                                    tDDPlusStarsType = 5;
+                                }
+                                break;
+                            case EpisodeNum.DDD:
+                                {
+                                    tDDPlusStarsType = 6;
+                                }
+                                break;
+                        }
+
+                        switch (tDDPlusStarsType)
+                        {
+                            case 1:
+                                {
+                                    int tVal;
+                                    if (int.TryParse(mat.Groups[iKey].Value, out tVal))
+                                    {
+                                        tVal = tVal + (1 - tMod);
+                                        if (int.MinValue == this._Series)
+                                        {
+                                            this._Series = tVal;
+                                        }
+                                        else if (tVal != this._Series)
+                                        {
+                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameValue_NotMatch, iVal));
+                                        }
+                                    }
+                                }
+                                break;
+                            case 2:
+                                {
+                                    int tVal;
+                                    if (int.TryParse(mat.Groups[iKey].Value, out tVal))
+                                    {
+                                        tVal = tVal + (1 - tMod);
+                                        if (int.MinValue == this._SeriesTotal)
+                                        {
+                                            this._SeriesTotal = tVal;
+                                        }
+                                        else if (tVal != this._SeriesTotal)
+                                        {
+                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameSeriesTotal_NotMatch, iVal));
+                                        }
+                                    }
+                                }
+                                break;
+                            case 3:
+                                {
+                                    int tVal;
+                                    if (int.TryParse(mat.Groups[iKey].Value, out tVal))
+                                    {
+                                        tVal = tVal + (1 - tMod);
+                                        if (int.MinValue == this._Episode)
+                                        {
+                                            this._Episode = tVal;
+                                        }
+                                        else if (tVal != this._Episode)
+                                        {
+                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisode_NotMatch, iVal));
+                                        }
+                                    }
+                                }
+                                break;
+                            case 4:
+                                {
+                                    int tVal;
+                                    if (int.TryParse(mat.Groups[iKey].Value, out tVal))
+                                    {
+                                        tVal = tVal + (1 - tMod);
+                                        if (int.MinValue == this._EpisodeTotal)
+                                        {
+                                            this._EpisodeTotal = tVal;
+                                        }
+                                        else if (tVal != this._EpisodeTotal)
+                                        {
+                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisodeTotal_NotMatch, iVal));
+                                        }
+                                    }
+                                }
+                                break;
+                            case 5:
+                                {
+                                    int tVal;
+                                    if (int.TryParse(mat.Groups[iKey].Value, out tVal))
+                                    {
+                                        tVal = tVal + (1 - tMod);
+                                        if (int.MinValue == this._Part)
+                                        {
+                                            this._Part = tVal;
+                                        }
+                                        else if (tVal != this._Part)
+                                        {
+                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePart_NotMatch, iVal));
+                                        }
+                                    }
+                                }
+                                break;
+                            case 6:
+                                {
+                                    int tVal;
+                                    if (int.TryParse(mat.Groups[iKey].Value, out tVal))
+                                    {
+                                        tVal = tVal + (1 - tMod);
+                                        if (int.MinValue == this._PartTotal)
+                                        {
+                                            this._PartTotal = tVal;
+                                        }
+                                        else if (tVal != this._PartTotal)
+                                        {
+                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePartTotal_NotMatch, iVal));
+                                        }
+                                    }
+                                }
+                                break;
+                        }
+                    }
+                }
+            }
+
+            this.VerifyDDPlusStars(iVal);
+        }
+
+        /// <summary>
+        /// Rejects a number larger than its total. The check is skipped while either side is unset,
+        /// so partial data passes. A number equal to its total is allowed.
+        /// </summary>
+        private void VerifyDDPlusStars(string iVal)
+        {
+            if (0 <= this._SeriesTotal
+               && 0 <= this._Series
+               && this._Series > this._SeriesTotal)
+            {
+                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SeriesNum_InvalidRange, iVal, this._Series, this._SeriesTotal));
+            }
+
+            if (0 <= this._EpisodeTotal
+               && 0 <= this._Episode
+               && this._Episode > this._EpisodeTotal)
+            {
+                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_EpisodeNum_InvalidRange, iVal, this._Episode, this._EpisodeTotal));
+            }
+
+            if (0 <= this._PartTotal
+               && 0 <= this._Part
+               && this._Part > this._PartTotal)
+            {
+                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_PartNum_InvalidRange, iVal, this._Part, this._PartTotal));
+            }
+        }
+
+        /// <summary>
+        /// Parses the zero-based dotted notation into one-based numbers. Spaces are removed before
+        /// matching, so padded input is accepted.
+        /// </summary>
+        private void Convert_Xmltv_ns(string aVal)
+        {
+            String tREx = EpisodeNum.XMLTV_ns_RegExMatch;
+
+            Match matches = Regex.Match(aVal.Replace(EpisodeNum.Space, EpisodeNum.Null), tREx);
+
+            if (!matches.Success)
+            {
+                // On failure the system attribute is switched to the star notation before
+                // throwing. Callers that catch the error are left with that attribute.
+                this.SetAttribute(Attr_System, EpisodeNum.DDPlusStars);
+
+                throw new ArgumentException(string.Format(EpisodeNum.Xmltv_ns_Value_InvalidFormat, aVal));
+            }
+
+            this._Series = int.MinValue;
+            this._SeriesTotal = int.MinValue;
+            this._Episode = int.MinValue;
+            this._EpisodeTotal = int.MinValue;
+            this._Part = int.MinValue;
+            this._PartTotal = int.MinValue;
+
+            if (!int.TryParse(matches.Groups[1].Value, out this._Series))
+            {
+                this._Series = int.MinValue;
+            }
+            else
+            {
+                // The notation counts from zero, so the stored number is one higher. For example,
+                // "2.4." is stored as series 3 and episode 5.
+                this._Series++;
+            }
+
+            // Totals are stored as written with no shift, because they are counts rather than
+            // positions.
+            if (!int.TryParse(matches.Groups[2].Value, out this._SeriesTotal))
+            {
+                this._SeriesTotal = int.MinValue;
+            }
+
+            if (!int.TryParse(matches.Groups[3].Value, out this._Episode))
+            {
+                this._Episode = int.MinValue;
+            }
+            else
+            {
+                this._Episode++;
+            }
+
+            if (!int.TryParse(matches.Groups[4].Value, out this._EpisodeTotal))
+            {
+                this._EpisodeTotal = int.MinValue;
+            }
+
+            if (!int.TryParse(matches.Groups[5].Value, out this._Part))
+            {
+                this._Part = int.MinValue;
+            }
+            else
+            {
+                this._Part++;
+            }
+
+            if (!int.TryParse(matches.Groups[6].Value, out this._PartTotal))
+            {
+                this._PartTotal = int.MinValue;
+            }
+
+            this.VerifyDDPlusStars(aVal);
+        }
+
+        /// <summary>
+        /// Writes the zero-based dotted notation. Both dots are always written, so with every field
+        /// unset the result is "..".
+        /// </summary>
+        private string Convert_Xmltv_ns()
+        {
+            String res = EpisodeNum.Null;
+
+            if (0 < this._Series)
+            {
+                // Subtracts one to return to zero-based form. For example, series 3 is written as
+                // 2.
+                res += (this._Series - 1).ToString();
+            }
+            // A total of zero is omitted together with its divider, because only positive totals
+            // are written.
+            if (0 < this._SeriesTotal)
+            {
+                res += EpisodeNum.Divide + this._SeriesTotal.ToString();
+            }
+
+            res += EpisodeNum.Dot;
+
+            if (0 < this._Episode)
+            {
+                res += (this._Episode - 1).ToString();
+            }
+            if (0 < this._EpisodeTotal)
+            {
+                res += EpisodeNum.Divide + this._EpisodeTotal.ToString();
+            }
+
+            res += EpisodeNum.Dot;
+
+            if (0 < this._Part)
+            {
+                res += (this._Part - 1).ToString();
+            }
+            if (0 < this._PartTotal)
+            {
+                res += EpisodeNum.Divide + this._PartTotal.ToString();
+            }
+
+            return res;
+        }
+
+        /// <summary>
+        /// Fills a star template with the current numbers. An empty template falls back to the
+        /// default one. A placeholder whose field is unset is dropped together with the literal
+        /// text before it.
+        /// </summary>
+        private string Convert_DDPlusStars(string aVal = null)
+        {
+            String res = EpisodeNum.Null;
+            if (string.IsNullOrEmpty(aVal))
+            {
+                aVal = EpisodeNum.DDPlusStars_Default_Val;
+            }
+
+            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            MatchCollection matches = rex.Matches(aVal);
+            if (0 < matches.Count)
+            {
+                int iLast = 0;
+                List<Match> lst = matches.Cast<Match>().Select(m => m).ToList();
+                lst.Sort((a, b) => a.Index.CompareTo(b.Index));
+
+                foreach (Match mat in lst)
+                {
+                    string tVal = aVal.Substring(iLast, mat.Index - iLast);
+                    foreach (string iKey in rex.GetGroupNames())
+                    {
+                        if ((!Regex.IsMatch(iKey, EpisodeNum.DEFAULT_GROUPS_REGEX))
+                            && mat.Groups[iKey].Success)
+                        {
+                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            {
+                                if (0 <= this._SeriesTotal)
+                                {
+                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.SNum, EpisodeNum.Null);
+                                    // This inverts the parse offset: the written value is field -
+                                    // (1 - mod). For example, series 3 with mod 0 is written as 2.
+                                    res += tVal + (this._SeriesTotal - (1 - int.Parse(tMod))).ToString();
+                                }
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            {
+                                if (0 <= this._Series)
+                                {
+                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.Num, EpisodeNum.Null);
+                                    res += tVal + (this._Series - (1 - int.Parse(tMod))).ToString();
+                                }
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            {
+                                if (0 <= this._EpisodeTotal)
+                                {
+                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.DD, EpisodeNum.Null);
+                                    res += tVal + (this._EpisodeTotal - (1 - int.Parse(tMod))).ToString();
+                                }
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            {
+                                if (0 <= this._Episode)
+                                {
+                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.SMax, EpisodeNum.Null);
+                                    res += tVal + (this._Episode - (1 - int.Parse(tMod))).ToString();
+                                }
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            {
+                                if (0 <= this._PartTotal)
+                                {
+                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.DDD, EpisodeNum.Null);
+                                    res += tVal + (this._PartTotal - (1 - int.Parse(tMod))).ToString();
+                                }
+                            }
+                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            {
+                                if (0 <= this._Part)
+                                {
+                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.SD, EpisodeNum.Null);
+                                    res += tVal + (this._Part - (1 - int.Parse(tMod))).ToString();
+                                }
+                            }
+                        }
+                    }
+                    iLast = mat.Index + mat.Value.Length;
+                }
+                // Trimming removes padding left when the first or last placeholder was dropped for
+                // an unset field.
+                res = res.Trim();
+            }
+            return res;
+        }
+
+        #endregion
+
+
+    }
+}
