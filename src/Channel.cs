@@ -556,7 +556,7 @@ namespace FENRIREL.common.xmltv {
 
         private void Init() {
             Icons = new List<Icon>();
-            Value = new Value(null);
+            Value = new Value((string)null);
         }
 
         public override bool Equals(object obj) {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
-using FENRIREL.common.xml;
 using FENRIREL.common;
 using System.Text.RegularExpressions;
 using System.Linq;
@@ -14,6 +13,106 @@ namespace FENRIREL.common.xmltv
     /// </summary>
     public class EpisodeNum : BaseXmltv_Super
     {
+        #region Constants---------------------------------------------
+
+        /// <summary>
+        /// System names, as the system attribute gives them.
+        /// </summary>
+        public const string Xmltv_ns = "xmltv_ns";
+        public const string DDPlusStars = "onscreen";
+        public const string TiVoAndDDPlusStars = "debug";
+
+        private const string TiVoAndDDPlusStars_And = " | ";
+        private const string Null = "";
+
+        private const string Element_EpisodeNum = "episode-num";
+        private const string Attr_System = "system";
+        /// <summary>
+        /// Not a valid attribute, so SetAttribute leaves it out.
+        /// </summary>
+        private const string Attr_Value = "value";
+
+        private const string Space = " ";
+        private const string Dot = ".";
+        private const string Divide = "/";
+        private const string Zero_RegexGroup = @"\s*";
+        private const string Space_RegexGroup = @"\s+";
+        private const string DDPlusStars_Marker = "'";
+        private const string DDPlusStars_RegexEscape = @"\";
+
+        private const string DDPlusStars_Regex = @"(?<suppart>\'[SEP](t){0,1}\d+\')";
+        private const string DEFAULT_GROUPS_REGEX = @"^\d+$";
+        private const string XMLTV_ns_RegExMatch = @"^(\d*)(?:/(\d*)){0,1}\.(\d*)(?:/(\d*)){0,1}\.(\d*)(?:/(\d*)){0,1}$";
+
+        private const string DDPlusStars_RegexStart = "(?";
+        private const string DDPlusStars_RegexEnd = @"\d*)";
+        private const string DDPlusStars_RegexCaptureStart = @"\s*((?";
+        private const string STMT_RK_OR = "(";
+        private const string CB_RK = "){0,1}";
+        private const string STMT_RK_End = @")\s*";
+
+        private const string DDPlusStars_NumType_RegEx = @"^(?<type>[SEP](t){0,1})(?<base>\d+)$";
+        private const string DDPlusStars_NumType_GroupName = "type";
+        private const string DDPlusStars_NumMod_GroupName = "base";
+
+        /// <summary>
+        /// Placeholder kinds: series, series total, episode, episode total, part, part total.
+        /// </summary>
+        private const string Num = "S";
+        private const string SNum = "St";
+        private const string SMax = "E";
+        private const string DD = "Et";
+        private const string SD = "P";
+        private const string DDD = "Pt";
+
+        private const string DDD_Absolute_Starts_With = "'St";
+        private const string SD_Absolute_Starts_With = "'S";
+        private const string DD_Absolute_Starts_With = "'Et";
+        private const string SD_Max_Absolute_Starts_With = "'E";
+        private const string DD_Max_Absolute_Starts_With = "'Pt";
+        private const string DDD_Max_Absolute_Starts_With = "'P";
+
+        private const string DDD_RegexGroup = @"S\s*(?'S1'\d*)(\s*/\s*(?'St1'\d*)){0,1}";
+        private const string DD_RegexGroup = @"E\s*(?'E1'\d*)(\s*/\s*(?'Et1'\d*)){0,1}";
+        private const string SD_RegexGroup = @"P\s*(?'P1'\d*)(\s*/\s*(?'Pt1'\d*)){0,1}";
+        private const string DDPlusStars_Num_CaptureGroup = "series";
+        private const string DDPlusStars_SNum_CaptureGroup = "episode";
+        private const string DDPlusStars_SMax_CaptureGroup = "parts";
+        private const string DDPlusStars_Default_Val = "S'S1'/'St1' E'E1'/'Et1' P'P1'/'Pt1'";
+
+        private const string SD_Before_DD_Msg = "'St' is defined befor 'S'";
+        private const string SD_Max_Before_DD_Msg = "'E' seen between 'S' and 'St'";
+        private const string DDD_Absolute_Before_DD_Msg = "'Et' seen between 'S' and 'St'";
+        private const string DD_Max_Absolute_Before_DD_Msg = "'P' seen between 'S' and 'St'";
+        private const string SD_Max_Absolute_Before_DD_Msg = "'Pt' seen between 'S' and 'St'";
+        private const string SD_Max_Before_DDD_Absolute_Msg = "'Et' is defined befor 'E'";
+        private const string SD_Before_DDD_Absolute_Msg = "'S' seen between 'E' and 'Et'";
+        private const string SD_Before_SD_Max_Msg = "'St' seen between 'E' and 'Et'";
+        private const string DDD_Absolute_Before_SD_Max_Msg = "'P' seen between 'E' and 'Et'";
+        private const string DD_Max_Absolute_Before_SD_Max_Msg = "'Pt' seen between 'E' and 'Et'";
+        private const string SD_Before_DDD_Max_Msg = "'Pt' is defined befor 'P'";
+        private const string DDD_Max_Absolute_Before_DD_Msg = "'S' seen between 'P' and 'Pt'";
+        private const string DD_Max_Absolute_Before_SD_Msg = "'St' seen between 'P' and 'Pt'";
+        private const string SD_Max_Before_DDD_Max_Msg = "'E' seen between 'P' and 'Pt'";
+        private const string DDD_Absolute_Before_DDD_Max_Msg = "'Et' seen between 'P' and 'Pt'";
+
+        private const string DDPlusStars_Value_InvalidFormat = "Could not find any subpart during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_NumType_InvalidFormat = "Unsupported named regex group ('{0}') in episode-num parsing";
+        private const string DDPlusStars_Pattern_NoMatch = "Could not find pattern during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_SameValue_NotMatch = "Different series detected during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_SameSeriesTotal_NotMatch = "Different series total detected during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_SameEpisode_NotMatch = "Different episodes detected during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_SameEpisodeTotal_NotMatch = "Different episodes total detected during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_SamePart_NotMatch = "Different parts detected during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_SamePartTotal_NotMatch = "Different parts total detected during parsing episode-num \"{0}\"";
+        private const string DDPlusStars_SeriesNum_InvalidRange = "\"{0}\" is invalid, serie number ({1}) > series ({2})";
+        private const string DDPlusStars_EpisodeNum_InvalidRange = "\"{0}\" is invalid, episode number ({1}) > episode ({2})";
+        private const string DDPlusStars_PartNum_InvalidRange = "\"{0}\" is invalid, part number ({1}) > parts ({2})";
+        private const string Xmltv_ns_Value_InvalidFormat = "\"{0}\" is not a valid xmlt_ns value";
+
+        #endregion
+
+
         #region PrivateFields-----------------------------------------
 
         /// <summary>

@@ -153,6 +153,13 @@ namespace FENRIREL.common.xmltv {
 			this.directors = new List<director>();
 			this.actors = new List<actor>();
 			this.writers = new List<writer>();
+			this.adapters = new List<adapter>();
+			this.producers = new List<producer>();
+			this.composers = new List<composer>();
+			this.editors = new List<editor>();
+			this.presenters = new List<presenter>();
+			this.commentators = new List<commentator>();
+			this.guests = new List<guest>();
 			if (el == null) {
 				return;
 			}
@@ -189,6 +196,34 @@ namespace FENRIREL.common.xmltv {
 			foreach (XmlElement writerTag in n) {
 				this.writers.Add(new writer(writerTag));
 			}
+			n = el.SelectNodes("adapter");
+			foreach (XmlElement adapterTag in n) {
+				this.adapters.Add(new adapter(adapterTag));
+			}
+			n = el.SelectNodes("producer");
+			foreach (XmlElement producerTag in n) {
+				this.producers.Add(new producer(producerTag));
+			}
+			n = el.SelectNodes("composer");
+			foreach (XmlElement composerTag in n) {
+				this.composers.Add(new composer(composerTag));
+			}
+			n = el.SelectNodes("editor");
+			foreach (XmlElement editorTag in n) {
+				this.editors.Add(new editor(editorTag));
+			}
+			n = el.SelectNodes("presenter");
+			foreach (XmlElement presenterTag in n) {
+				this.presenters.Add(new presenter(presenterTag));
+			}
+			n = el.SelectNodes("commentator");
+			foreach (XmlElement commentatorTag in n) {
+				this.commentators.Add(new commentator(commentatorTag));
+			}
+			n = el.SelectNodes("guest");
+			foreach (XmlElement guestTag in n) {
+				this.guests.Add(new guest(guestTag));
+			}
 		}
 
 		public override XmlElement Export(XmlDocument doc) {
@@ -196,8 +231,8 @@ namespace FENRIREL.common.xmltv {
 			if (doc == null) {
 				doc = new XmlDocument();
 			}
-			// Only directors, actors and writers are written, in that order, whatever the other
-			// lists hold.
+			// Every role is written, grouped in the order director, actor, writer, adapter,
+			// producer, composer, editor, presenter, commentator, guest.
 			n = doc.CreateElement("credits");
 			foreach (director directorTag in this.directors) {
 				n.AppendChild(directorTag.Export(doc));
@@ -207,6 +242,27 @@ namespace FENRIREL.common.xmltv {
 			}
 			foreach (writer writerTag in this.writers) {
 				n.AppendChild(writerTag.Export(doc));
+			}
+			foreach (adapter adapterTag in this.adapters) {
+				n.AppendChild(adapterTag.Export(doc));
+			}
+			foreach (producer producerTag in this.producers) {
+				n.AppendChild(producerTag.Export(doc));
+			}
+			foreach (composer composerTag in this.composers) {
+				n.AppendChild(composerTag.Export(doc));
+			}
+			foreach (editor editorTag in this.editors) {
+				n.AppendChild(editorTag.Export(doc));
+			}
+			foreach (presenter presenterTag in this.presenters) {
+				n.AppendChild(presenterTag.Export(doc));
+			}
+			foreach (commentator commentatorTag in this.commentators) {
+				n.AppendChild(commentatorTag.Export(doc));
+			}
+			foreach (guest guestTag in this.guests) {
+				n.AppendChild(guestTag.Export(doc));
 			}
 			return n;
 		}
