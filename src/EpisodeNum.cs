@@ -529,7 +529,7 @@ namespace FENRIREL.common.xmltv
             if (null != el)
             {
                 // The element is rebuilt from the numeric fields in the requested notation,
-                // replacing the text set by the base export.
+                // replacing the text and the system name set by the base export.
                 this.Convert(system, pattern, out string iAttrVal, out string iVal);
                 // An empty rendering drops the whole element instead of emitting an empty
                 // episode-num tag.
@@ -539,6 +539,10 @@ namespace FENRIREL.common.xmltv
                 }else
                 {
                     el.InnerText = iVal;
+                    if (!string.IsNullOrWhiteSpace(iAttrVal))
+                    {
+                        el.SetAttribute(Attr_System, iAttrVal);
+                    }
                 }
             }
             return el;
@@ -1325,6 +1329,8 @@ namespace FENRIREL.common.xmltv
         private void Convert_DDPlusStarsPattern(string iVal, string aPattern)
         {
             string tRegEx;
+            // Run for its order checks alone: a total before its number throws.
+            this.Convert_DDPlusStars(aPattern, out _, out _, out _);
             if (this.Convert_DDPlusStars(aPattern, out tRegEx))
             {
                 this.Convert_DDPlusStars(iVal, tRegEx);

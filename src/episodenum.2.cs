@@ -797,6 +797,8 @@ namespace FENRIREL.common.xmltv
         {
             string l_regex;
 
+            // Run for its order checks alone: a total before its number throws.
+            _IsParsePatternModular(pattern, out _, out _, out _);
             if (_IsParsePatternSimple(pattern, out l_regex))
             {
                 _ImportOnscreenPatternSimple(value, l_regex);
