@@ -132,7 +132,7 @@ namespace FENRIREL.common.xmltv {
         /// Unlike AddDisplayName, there is no null check, so a null icon throws.
         /// </summary>
         public void AddIcon(Icon icon) {
-            if (!_icons.Any(x => x.Value == icon.Value)) {
+            if (!_icons.Any(x => x.GetAttribute("src") == icon.GetAttribute("src"))) {
                 _icons.Add(icon);
             }
         }
