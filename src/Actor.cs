@@ -18,13 +18,10 @@ namespace FENRIREL.common.xmltv
                 if (attrList != null && attrList.ContainsKey(c.q.ep()))
                     Role = attrList[c.q.ep()];
             }
-            /// <summary>
-            /// Role is passed as an attribute only, so the Role property stays null here.
-            /// </summary>
             public Actor(string value, string role) : base(c.q.eo(), new List<string> { c.q.ep() }, value,
                 new Dictionary<string, string>() { { c.q.ep(), role } })
             {
-
+                Role = role;
             }
 
             /// <summary>

@@ -208,8 +208,7 @@ namespace FENRIREL.common.xmltv {
         }
 
         /// <summary>
-        /// Builds the string in dictionary enumeration order, unlike Equals, which sorts. Two equal
-        /// objects whose attributes were added in different orders can hash differently.
+        /// Builds the string with the attributes sorted by key, as Equals compares them.
         /// </summary>
         public int GetHashCode(BaseXmltv_Super obj) {
             if (obj == null) {
@@ -227,7 +226,7 @@ namespace FENRIREL.common.xmltv {
 
             if (obj.Attributes != null) {
                 data += "Attributes=";
-                foreach (var item in obj.Attributes) {
+                foreach (var item in obj.Attributes.OrderBy(x => x.Key)) {
                     data += $"Key={item.Key}Value={item.Value}";
                 }
             }

@@ -27,10 +27,6 @@ namespace FENRIREL.common.xmltv
 
         private const string Element_EpisodeNum = "episode-num";
         private const string Attr_System = "system";
-        /// <summary>
-        /// Not a valid attribute, so SetAttribute leaves it out.
-        /// </summary>
-        private const string Attr_Value = "value";
 
         private const string Space = " ";
         private const string Dot = ".";
@@ -271,8 +267,8 @@ namespace FENRIREL.common.xmltv
         {
             get
             {
-                // A null system falls to the default branch of the writer, so this returns the raw
-                // base value unchanged.
+                // A null system returns the raw base value unchanged, or, once a setter has
+                // cleared it, the numbers in the element's own system.
                 this.Convert(null, null, out string iAttrVal, out string iVal);
                 return iVal;
             }
@@ -358,6 +354,7 @@ namespace FENRIREL.common.xmltv
         {
             // The base import loads the attributes and raw text that the parse below reads.
             base.Import(el);
+            this.InitVars();
             try
             {
                 this.Convert(this.GetAttribute(Attr_System), base.Value, null);
@@ -384,9 +381,7 @@ namespace FENRIREL.common.xmltv
                 // still unset. Leftover values would otherwise trip the consistency checks.
                 this.InitVars();
                 base.Value = value;
-                // The system string is written under Attr_Value, not Attr_System, so the System
-                // property is left untouched by this call.
-                this.SetAttribute(Attr_Value, system);
+                this.SetAttribute(Attr_System, system);
                 this.Convert(system, value, pattern);
                 res = true;
             }
@@ -439,9 +434,9 @@ namespace FENRIREL.common.xmltv
         /// <returns></returns>
         public static EpisodeNum Parse(string system, string value, string pattern = null)
         {
-            // Parse never fails. On bad input the result simply has every numeric field unset.
-            EpisodeNum res = new EpisodeNum();
-            res.Import(system, value, pattern);
+            // A value that does not parse under the system throws the parser's exception.
+            EpisodeNum res = new EpisodeNum(value, new Dictionary<string, string> { { Attr_System, system } });
+            res.Convert(system, value, pattern);
             return res;
         }
 
@@ -465,14 +460,11 @@ namespace FENRIREL.common.xmltv
         /// <returns></returns>
         public static bool TryParse(string systems, string value, string pattern, out EpisodeNum result)
         {
-            // Import catches every exception itself, so this path returns true with a non-null
-            // result even when the value did not parse.
             bool res = false;
             try
             {
                 result = new EpisodeNum();
-                result.Import(systems, value, pattern);
-                res = true;
+                res = result.Import(systems, value, pattern);
             }
             catch (Exception)
             {
@@ -499,7 +491,7 @@ namespace FENRIREL.common.xmltv
         public string ToString(string system, string pattern = null)
         {
             // The system argument picks the output notation. Null or an unknown system returns the
-            // raw base value.
+            // raw base value, as the writer below gives it.
             this.Convert(system, pattern, out string iVal, out string iValue);
             return iValue;
         }
@@ -512,7 +504,7 @@ namespace FENRIREL.common.xmltv
         public XmlElement Export(XmlDocument doc)
         {
             // Passing the Null constant gives no recognised system, so the raw base value is
-            // written back unchanged.
+            // written back, as the writer below gives it.
             return this.Export(doc, EpisodeNum.Null, null);
         }
 
@@ -615,13 +607,16 @@ namespace FENRIREL.common.xmltv
 
         /// <summary>
         /// Renders the numeric fields in the requested notation and reports the system name used.
-        /// An empty system falls back to the raw base value and the current attribute.
+        /// An empty system falls back to the raw base value and the current attribute, or to the
+        /// attribute's notation when a setter has cleared the raw value.
         /// </summary>
         private void Convert(string aAttrVal, string aVal, out string aAttrValue, out string iValue)
         {
             if (string.IsNullOrEmpty(aAttrVal))
             {
-                aAttrVal = EpisodeNum.Null;
+                // Once a setter has cleared the raw value, the numbers are written in the element's
+                // own system.
+                aAttrVal = null == base.Value ? this.GetAttribute(Attr_System) ?? EpisodeNum.Null : EpisodeNum.Null;
             }
 
             switch (aAttrVal.ToLowerInvariant())

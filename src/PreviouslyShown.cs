@@ -22,11 +22,8 @@ namespace FENRIREL.common.xmltv
                 set { SetAttribute(c.q.df(), value); }
             }
 
-            /// <summary>
-            /// The element argument is not passed to the base, so nothing is imported from it here.
-            /// </summary>
             public PreviouslyShown(XmlElement el = null)
-         : base(c.q.ec(), new List<string> { c.q.eb(), c.q.df() })
+         : base(c.q.ec(), new List<string> { c.q.eb(), c.q.df() }, el)
             {
 
             }

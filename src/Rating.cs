@@ -27,15 +27,13 @@ namespace FENRIREL.common.xmltv
                     if (b == null)
                         return false;
 
-                    // This calls object.Equals on the comparer instance itself, not on the rating
-                    // a.
-                    if (!base.Equals(b))
+                    if (!a.Equals(b))
                         return false;
 
                     if (!a.Value.Equals(b.Value))
                         return false;
 
-                    if (a.Icons != null && a.Icons != null)
+                    if (a.Icons != null && b.Icons != null)
                     {
                         if (!a.Icons.Count.Equals(b.Icons.Count))
                             return false;
@@ -49,7 +47,7 @@ namespace FENRIREL.common.xmltv
                         return true;
                     }
 
-                    if (a.Icons != null || a.Icons != null)
+                    if (a.Icons != null || b.Icons != null)
                         return false;
 
                     return true;

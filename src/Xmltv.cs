@@ -232,37 +232,48 @@ namespace FENRIREL.common.xmltv {
 				doc = new XmlDocument();
 			}
 			// Every role is written, grouped in the order director, actor, writer, adapter,
-			// producer, composer, editor, presenter, commentator, guest.
+			// producer, composer, editor, presenter, commentator, guest. A credit whose Export
+			// returns null is skipped.
 			n = doc.CreateElement("credits");
 			foreach (director directorTag in this.directors) {
-				n.AppendChild(directorTag.Export(doc));
+				XmlElement x = directorTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (actor actorTag in this.actors) {
-				n.AppendChild(actorTag.Export(doc));
+				XmlElement x = actorTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (writer writerTag in this.writers) {
-				n.AppendChild(writerTag.Export(doc));
+				XmlElement x = writerTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (adapter adapterTag in this.adapters) {
-				n.AppendChild(adapterTag.Export(doc));
+				XmlElement x = adapterTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (producer producerTag in this.producers) {
-				n.AppendChild(producerTag.Export(doc));
+				XmlElement x = producerTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (composer composerTag in this.composers) {
-				n.AppendChild(composerTag.Export(doc));
+				XmlElement x = composerTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (editor editorTag in this.editors) {
-				n.AppendChild(editorTag.Export(doc));
+				XmlElement x = editorTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (presenter presenterTag in this.presenters) {
-				n.AppendChild(presenterTag.Export(doc));
+				XmlElement x = presenterTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (commentator commentatorTag in this.commentators) {
-				n.AppendChild(commentatorTag.Export(doc));
+				XmlElement x = commentatorTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			foreach (guest guestTag in this.guests) {
-				n.AppendChild(guestTag.Export(doc));
+				XmlElement x = guestTag.Export(doc);
+				if (x != null) n.AppendChild(x);
 			}
 			return n;
 		}

@@ -148,6 +148,7 @@ namespace FENRIREL.common.xmltv
             // the element with whatever numbers were read before the failure.
             try
             {
+                _Init();
                 _Import(l_system, l_value);
             }
             catch (ArgumentException)
@@ -192,7 +193,7 @@ namespace FENRIREL.common.xmltv
         public static episodenum Parse(string system, string value, string pattern = null)
         {
             episodenum l_result = new episodenum();
-            l_result.Import(system, value, pattern);
+            l_result._Import(system, value, pattern);
             return l_result;
         }
 
@@ -207,8 +208,7 @@ namespace FENRIREL.common.xmltv
             try
             {
                 result = new episodenum();
-                result.Import(systems, value, pattern);
-                l_result = true;
+                l_result = result.Import(systems, value, pattern);
             }
             catch (Exception)
             {
@@ -238,7 +238,7 @@ namespace FENRIREL.common.xmltv
         public override XmlElement Export(XmlDocument doc)
         {
             // An empty system takes the default branch, which writes back the imported text and
-            // system unchanged.
+            // system unchanged, or the numbers in the input system once a setter has cleared it.
             return Export(doc, "");
         }
 
@@ -316,8 +316,8 @@ namespace FENRIREL.common.xmltv
         {
             // Output is keyed on the system name. Only xmltv_ns and onscreen are formatted from
             // the numbers, and debug shows both. Any other name, empty included, returns the
-            // original input.
-            if (string.IsNullOrEmpty(system)) system = "";
+            // original input; once a setter has cleared it, empty takes the input system.
+            if (string.IsNullOrEmpty(system)) system = null == _InputValue ? (_InputSystem ?? "").Trim() : "";
             switch (system.ToLowerInvariant())
             {
                 case "xmltv_ns":

@@ -27,8 +27,8 @@ namespace FENRIREL.common.xmltv
         public programme(XmlElement source) : base(source) { Import(source);}
 
         /// <summary>
-        /// Lists are reset before the null check so a programme with no source still exports
-        /// without null lists.
+        /// Lists and credits are reset before the null check so a programme with no source still
+        /// exports without null lists, and keeps no credits from an earlier import.
         /// </summary>
         public override void Import(XmlElement source)
         {
@@ -36,6 +36,7 @@ namespace FENRIREL.common.xmltv
 
             descs = new List<desc>();
             episodenums = new List<episodenum>();
+            credits = null;
 
             if (source == null) return;
 

@@ -18,6 +18,14 @@ namespace FENRIREL.common.xmltv.Tests
         }
 
         [Fact]
+        public void ACreditWithNoNameIsLeftOut()
+        {
+            credits c = new credits(Xml.Element("<credits><director> </director><actor role=\"Hero\"></actor><writer>W</writer></credits>"));
+
+            Assert.Equal("<credits><writer>W</writer></credits>", c.Export(null).OuterXml);
+        }
+
+        [Fact]
         public void CreditsBuiltWithoutAnElementHaveEmptyListsAndAddedCreditsAreWritten()
         {
             credits c = new credits();

@@ -1,3 +1,4 @@
+using System;
 using System.Xml;
 using FENRIREL.common.xmltv;
 using Xunit;
@@ -23,6 +24,8 @@ namespace FENRIREL.common.xmltv.Tests
             Assert.Equal("<episode-num system=\"debug\">2/5.3/10. | S3/5 E4/10</episode-num>", e.Export(null, "debug").OuterXml);
             e.Series = 1;
             Assert.Equal("0/5.3/10.", e.ToString("xmltv_ns"));
+            Assert.Equal("0/5.3/10.", e.ToString());
+            Assert.Equal("<episode-num system=\"xmltv_ns\">0/5.3/10.</episode-num>", e.Export(new XmlDocument()).OuterXml);
         }
 
         [Fact]
@@ -61,6 +64,9 @@ namespace FENRIREL.common.xmltv.Tests
             Assert.Equal(0f, bad.SubPartsRatio);
             Assert.Equal("x.y", bad.ToString());
 
+            Assert.False(episodenum.TryParse("xmltv_ns", "x.y", out episodenum _));
+            Assert.Throws<ArgumentException>(() => episodenum.Parse("xmltv_ns", "x.y"));
+
             Assert.True(episodenum.IsValidXmltv_ns("1/3.4."));
             Assert.False(episodenum.IsValidXmltv_ns("S1 E2"));
         }
@@ -91,8 +97,12 @@ namespace FENRIREL.common.xmltv.Tests
             EpisodeNum n = new EpisodeNum("S2 E5", EpisodeNum.DDPlusStars);
             Assert.Equal("1.4.", n.ToString(EpisodeNum.Xmltv_ns));
             Assert.Equal("S2 E5", n.ToString());
+            n.Import(Xml.Element("<episode-num system=\"onscreen\">S3 E6</episode-num>"));
+            Assert.Equal(3, n.Series);
+            Assert.Equal(6, n.Episode);
 
             Assert.True(EpisodeNum.TryParse("onscreen", "3X04", "'S1'x'E1'", out EpisodeNum p));
+            Assert.Equal("<episode-num system=\"onscreen\">3X04</episode-num>", p.Export(new XmlDocument()).OuterXml);
             Assert.Equal(3, p.Series);
             Assert.Equal(4, p.Episode);
             Assert.Equal("S3 E4", p.ToString(EpisodeNum.DDPlusStars));
@@ -112,6 +122,10 @@ namespace FENRIREL.common.xmltv.Tests
             n.Value = "4.5.";
             Assert.Equal(5, n.Series);
             Assert.Equal("4.5.", n.Value);
+
+            n.Episode = 7;
+            Assert.Equal("4.6.", n.ToString());
+            Assert.Equal("<episode-num system=\"xmltv_ns\">4.6.</episode-num>", n.Export(new XmlDocument()).OuterXml);
         }
 
         [Fact]
@@ -123,7 +137,8 @@ namespace FENRIREL.common.xmltv.Tests
             Assert.False(n.Import("onscreen", "S2 E3 S4"));
             Assert.Equal(int.MinValue, n.Series);
             Assert.False(n.Import("onscreen", "5/3", "'St1'/'S1'"));
-            Assert.Equal(0f, EpisodeNum.Parse("onscreen", "5/3", "'St1'/'S1'").SubPartsRatio);
+            Assert.Throws<FormatException>(() => EpisodeNum.Parse("onscreen", "5/3", "'St1'/'S1'"));
+            Assert.False(EpisodeNum.TryParse("xmltv_ns", "x.y", out EpisodeNum _));
             Assert.Null(n.Export(new XmlDocument(), EpisodeNum.DDPlusStars));
 
             Assert.True(EpisodeNum.IsValidXmltv_ns("1/3.4."));
