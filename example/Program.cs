@@ -25,7 +25,7 @@ namespace FENRIREL.common.xmltv.example
             foreach (XmlElement el in doc.SelectNodes("/tv/programme/episode-num"))
             {
                 EpisodeNum num = new EpisodeNum(el);
-                Console.WriteLine("{0} -> xmltv_ns: {1}, onscreen: {2}", el.InnerText, num.ToString(EpisodeNum.Xmltv_ns), num.ToString(EpisodeNum.DDPlusStars));
+                Console.WriteLine("{0} -> xmltv_ns: {1}, onscreen: {2}", el.InnerText, num.ToString(EpisodeNum.Xmltv_ns), num.ToString(EpisodeNum.Onscreen));
             }
         }
     }

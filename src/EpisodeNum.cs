@@ -19,10 +19,10 @@ namespace FENRIREL.common.xmltv
         /// System names, as the system attribute gives them.
         /// </summary>
         public const string Xmltv_ns = "xmltv_ns";
-        public const string DDPlusStars = "onscreen";
-        public const string TiVoAndDDPlusStars = "debug";
+        public const string Onscreen = "onscreen";
+        public const string Debug = "debug";
 
-        private const string TiVoAndDDPlusStars_And = " | ";
+        private const string Debug_Separator = " | ";
         private const string Null = "";
 
         private const string Element_EpisodeNum = "episode-num";
@@ -33,23 +33,23 @@ namespace FENRIREL.common.xmltv
         private const string Divide = "/";
         private const string Zero_RegexGroup = @"\s*";
         private const string Space_RegexGroup = @"\s+";
-        private const string DDPlusStars_Marker = "'";
-        private const string DDPlusStars_RegexEscape = @"\";
+        private const string Onscreen_Marker = "'";
+        private const string Onscreen_RegexEscape = @"\";
 
-        private const string DDPlusStars_Regex = @"(?<suppart>\'[SEP](t){0,1}\d+\')";
+        private const string Onscreen_Regex = @"(?<suppart>\'[SEP](t){0,1}\d+\')";
         private const string DEFAULT_GROUPS_REGEX = @"^\d+$";
         private const string XMLTV_ns_RegExMatch = @"^(\d*)(?:/(\d*)){0,1}\.(\d*)(?:/(\d*)){0,1}\.(\d*)(?:/(\d*)){0,1}$";
 
-        private const string DDPlusStars_RegexStart = "(?";
-        private const string DDPlusStars_RegexEnd = @"\d*)";
-        private const string DDPlusStars_RegexCaptureStart = @"\s*((?";
+        private const string Onscreen_RegexStart = "(?";
+        private const string Onscreen_RegexEnd = @"\d*)";
+        private const string Onscreen_RegexCaptureStart = @"\s*((?";
         private const string STMT_RK_OR = "(";
         private const string CB_RK = "){0,1}";
         private const string STMT_RK_End = @")\s*";
 
-        private const string DDPlusStars_NumType_RegEx = @"^(?<type>[SEP](t){0,1})(?<base>\d+)$";
-        private const string DDPlusStars_NumType_GroupName = "type";
-        private const string DDPlusStars_NumMod_GroupName = "base";
+        private const string Onscreen_NumType_RegEx = @"^(?<type>[SEP](t){0,1})(?<base>\d+)$";
+        private const string Onscreen_NumType_GroupName = "type";
+        private const string Onscreen_NumMod_GroupName = "base";
 
         /// <summary>
         /// Placeholder kinds: series, series total, episode, episode total, part, part total.
@@ -71,10 +71,10 @@ namespace FENRIREL.common.xmltv
         private const string DDD_RegexGroup = @"S\s*(?'S1'\d*)(\s*/\s*(?'St1'\d*)){0,1}";
         private const string DD_RegexGroup = @"E\s*(?'E1'\d*)(\s*/\s*(?'Et1'\d*)){0,1}";
         private const string SD_RegexGroup = @"P\s*(?'P1'\d*)(\s*/\s*(?'Pt1'\d*)){0,1}";
-        private const string DDPlusStars_Num_CaptureGroup = "series";
-        private const string DDPlusStars_SNum_CaptureGroup = "episode";
-        private const string DDPlusStars_SMax_CaptureGroup = "parts";
-        private const string DDPlusStars_Default_Val = "S'S1'/'St1' E'E1'/'Et1' P'P1'/'Pt1'";
+        private const string Onscreen_Series_CaptureGroup = "series";
+        private const string Onscreen_Episode_CaptureGroup = "episode";
+        private const string Onscreen_Part_CaptureGroup = "parts";
+        private const string Onscreen_Default_Val = "S'S1'/'St1' E'E1'/'Et1' P'P1'/'Pt1'";
 
         private const string SD_Before_DD_Msg = "'St' is defined befor 'S'";
         private const string SD_Max_Before_DD_Msg = "'E' seen between 'S' and 'St'";
@@ -92,18 +92,18 @@ namespace FENRIREL.common.xmltv
         private const string SD_Max_Before_DDD_Max_Msg = "'E' seen between 'P' and 'Pt'";
         private const string DDD_Absolute_Before_DDD_Max_Msg = "'Et' seen between 'P' and 'Pt'";
 
-        private const string DDPlusStars_Value_InvalidFormat = "Could not find any subpart during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_NumType_InvalidFormat = "Unsupported named regex group ('{0}') in episode-num parsing";
-        private const string DDPlusStars_Pattern_NoMatch = "Could not find pattern during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_SameValue_NotMatch = "Different series detected during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_SameSeriesTotal_NotMatch = "Different series total detected during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_SameEpisode_NotMatch = "Different episodes detected during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_SameEpisodeTotal_NotMatch = "Different episodes total detected during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_SamePart_NotMatch = "Different parts detected during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_SamePartTotal_NotMatch = "Different parts total detected during parsing episode-num \"{0}\"";
-        private const string DDPlusStars_SeriesNum_InvalidRange = "\"{0}\" is invalid, serie number ({1}) > series ({2})";
-        private const string DDPlusStars_EpisodeNum_InvalidRange = "\"{0}\" is invalid, episode number ({1}) > episode ({2})";
-        private const string DDPlusStars_PartNum_InvalidRange = "\"{0}\" is invalid, part number ({1}) > parts ({2})";
+        private const string Onscreen_Value_InvalidFormat = "Could not find any subpart during parsing episode-num \"{0}\"";
+        private const string Onscreen_NumType_InvalidFormat = "Unsupported named regex group ('{0}') in episode-num parsing";
+        private const string Onscreen_Pattern_NoMatch = "Could not find pattern during parsing episode-num \"{0}\"";
+        private const string Onscreen_SameSeries_NotMatch = "Different series detected during parsing episode-num \"{0}\"";
+        private const string Onscreen_SameSeriesTotal_NotMatch = "Different series total detected during parsing episode-num \"{0}\"";
+        private const string Onscreen_SameEpisode_NotMatch = "Different episodes detected during parsing episode-num \"{0}\"";
+        private const string Onscreen_SameEpisodeTotal_NotMatch = "Different episodes total detected during parsing episode-num \"{0}\"";
+        private const string Onscreen_SamePart_NotMatch = "Different parts detected during parsing episode-num \"{0}\"";
+        private const string Onscreen_SamePartTotal_NotMatch = "Different parts total detected during parsing episode-num \"{0}\"";
+        private const string Onscreen_SeriesNum_InvalidRange = "\"{0}\" is invalid, serie number ({1}) > series ({2})";
+        private const string Onscreen_EpisodeNum_InvalidRange = "\"{0}\" is invalid, episode number ({1}) > episode ({2})";
+        private const string Onscreen_PartNum_InvalidRange = "\"{0}\" is invalid, part number ({1}) > parts ({2})";
         private const string Xmltv_ns_Value_InvalidFormat = "\"{0}\" is not a valid xmlt_ns value";
 
         #endregion
@@ -580,20 +580,20 @@ namespace FENRIREL.common.xmltv
                     }
                     break;
 
-                case DDPlusStars:
+                case Onscreen:
                     {
                         // With no custom pattern, the built-in group regexes are applied.
                         // Otherwise the pattern is first turned into a regex.
                         if (string.IsNullOrEmpty(aPattern))
                         {
-                            this.Convert_DDPlusStars(aVal,
+                            this.Convert_Onscreen(aVal,
                                                         EpisodeNum.DDD_RegexGroup,
                                                         EpisodeNum.DD_RegexGroup,
                                                         EpisodeNum.SD_RegexGroup);
                         }
                         else
                         {
-                            this.Convert_DDPlusStarsPattern(aVal, aPattern);
+                            this.Convert_OnscreenPattern(aVal, aPattern);
                         }
                     }
                     break;
@@ -628,20 +628,20 @@ namespace FENRIREL.common.xmltv
                     }
                     break;
 
-                case DDPlusStars:
+                case Onscreen:
                     {
-                        iValue = this.Convert_DDPlusStars(aVal);
-                        aAttrValue = EpisodeNum.DDPlusStars;
+                        iValue = this.Convert_Onscreen(aVal);
+                        aAttrValue = EpisodeNum.Onscreen;
                     }
                     break;
-                case TiVoAndDDPlusStars:
+                case Debug:
                     {
                         // The combined notation is the zero-based form, a joining constant, then
-                        // the star form built from the default template.
+                        // the onscreen form built from the default template.
                         iValue = this.Convert_Xmltv_ns();
-                        iValue += EpisodeNum.TiVoAndDDPlusStars_And;
-                        iValue += this.Convert_DDPlusStars(null);
-                        aAttrValue = EpisodeNum.TiVoAndDDPlusStars;
+                        iValue += EpisodeNum.Debug_Separator;
+                        iValue += this.Convert_Onscreen(null);
+                        aAttrValue = EpisodeNum.Debug;
                     }
                     break;
 
@@ -655,16 +655,16 @@ namespace FENRIREL.common.xmltv
         }
 
         /// <summary>
-        /// Builds regex fragments from a star template, sorting each placeholder into one of three
+        /// Builds regex fragments from an onscreen template, sorting each placeholder into one of three
         /// outputs. Throws FormatException when placeholders appear in a disallowed order.
         /// </summary>
-        private bool Convert_DDPlusStars(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
+        private bool Convert_Onscreen(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
         {
             aValue = EpisodeNum.Null;
             aSVal = EpisodeNum.Null;
             aSMaxVal = EpisodeNum.Null;
 
-            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
             MatchCollection matches = rex.Matches(aVal);
 
             if (0 < matches.Count)
@@ -874,7 +874,7 @@ namespace FENRIREL.common.xmltv
                     // Spaces in the literal text become a zero-or-more group, which lets input
                     // with different spacing still match.
                     tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
-                    tVal += EpisodeNum.DDPlusStars_RegexStart + mat.Value + EpisodeNum.DDPlusStars_RegexEnd;
+                    tVal += EpisodeNum.Onscreen_RegexStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
                     if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
                     {
@@ -915,7 +915,7 @@ namespace FENRIREL.common.xmltv
         /// Mirrors the method above for the combined notation, with its own assignment of prefixes
         /// to buckets. Returns false when the template has no placeholders.
         /// </summary>
-        private bool Convert_TiVoAndDDPlusStars(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
+        private bool Convert_OnscreenModular(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
         {
             bool res = false;
             aValue = EpisodeNum.Null;
@@ -923,7 +923,7 @@ namespace FENRIREL.common.xmltv
             aSMaxVal = EpisodeNum.Null;
             int iLast = 0;
 
-            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
             MatchCollection matches = rex.Matches(aVal);
 
             if (0 < matches.Count)
@@ -1119,7 +1119,7 @@ namespace FENRIREL.common.xmltv
 
                     tVal = tVal.ToLowerInvariant();
                     tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
-                    tVal += EpisodeNum.DDPlusStars_RegexStart + mat.Value + EpisodeNum.DDPlusStars_RegexEnd;
+                    tVal += EpisodeNum.Onscreen_RegexStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
                     if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
                     {
@@ -1162,12 +1162,12 @@ namespace FENRIREL.common.xmltv
         /// becomes a capture group, and any trailing text is added after the last placeholder.
         /// Returns false when the pattern has no placeholders, and the caller then parses nothing.
         /// </summary>
-        private bool Convert_DDPlusStars(string aVal, out string aValue)
+        private bool Convert_Onscreen(string aVal, out string aValue)
         {
             bool res = false;
             aValue = EpisodeNum.Null;
 
-            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
             MatchCollection matches = rex.Matches(aVal);
 
             if (0 < matches.Count)
@@ -1254,7 +1254,7 @@ namespace FENRIREL.common.xmltv
                     char[] chars = { '\\', '*', '+', '?', '|', '{', '}', '[', ']', '(', ')', '^', '$', '.', '#' };
                     foreach (var c in chars)
                     {
-                        tVal = tVal.Replace(c.ToString(), EpisodeNum.DDPlusStars_RegexEscape + c.ToString());
+                        tVal = tVal.Replace(c.ToString(), EpisodeNum.Onscreen_RegexEscape + c.ToString());
                     }
 
                     // Existing whitespace classes collapse to a plain space first, so both forms
@@ -1262,7 +1262,7 @@ namespace FENRIREL.common.xmltv
                     tVal = Regex.Replace(tVal, EpisodeNum.Space_RegexGroup, EpisodeNum.Space);
                     tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
 
-                    tVal += EpisodeNum.DDPlusStars_RegexCaptureStart + mat.Value + EpisodeNum.DDPlusStars_RegexEnd;
+                    tVal += EpisodeNum.Onscreen_RegexCaptureStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
                     // Text after the last placeholder is only added on the final pass, so the
                     // trailing literal is not dropped.
@@ -1271,7 +1271,7 @@ namespace FENRIREL.common.xmltv
                         string tVal2 = aVal.Substring(mat.Index + mat.Value.Length);
                         foreach (var c in chars)
                         {
-                            tVal2 = tVal2.Replace(c.ToString(), EpisodeNum.DDPlusStars_RegexEscape + c.ToString());
+                            tVal2 = tVal2.Replace(c.ToString(), EpisodeNum.Onscreen_RegexEscape + c.ToString());
                         }
                         tVal2 = Regex.Replace(tVal2, EpisodeNum.Space_RegexGroup, EpisodeNum.Space);
                         tVal2 = tVal2.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
@@ -1321,14 +1321,14 @@ namespace FENRIREL.common.xmltv
         /// Parses a value against a custom pattern. If the pattern holds no placeholders, nothing
         /// is parsed and no error is raised.
         /// </summary>
-        private void Convert_DDPlusStarsPattern(string iVal, string aPattern)
+        private void Convert_OnscreenPattern(string iVal, string aPattern)
         {
             string tRegEx;
             // Run for its order checks alone: a total before its number throws.
-            this.Convert_DDPlusStars(aPattern, out _, out _, out _);
-            if (this.Convert_DDPlusStars(aPattern, out tRegEx))
+            this.Convert_Onscreen(aPattern, out _, out _, out _);
+            if (this.Convert_Onscreen(aPattern, out tRegEx))
             {
-                this.Convert_DDPlusStars(iVal, tRegEx);
+                this.Convert_Onscreen(iVal, tRegEx);
             }
         }
 
@@ -1337,20 +1337,20 @@ namespace FENRIREL.common.xmltv
         /// Applies three regexes to the value. At least one must match, every repeat of a field
         /// must agree, and the totals are checked at the end.
         /// </summary>
-        private void Convert_DDPlusStars(string iVal, string aRegEx1, string aRegEx2, string aRegEx3)
+        private void Convert_Onscreen(string iVal, string aRegEx1, string aRegEx2, string aRegEx3)
         {
             bool bFound = false;
 
             Dictionary<string, Regex> rexList = new Dictionary<string, Regex>();
             Dictionary<string, MatchCollection> matchList = new Dictionary<string, MatchCollection>();
 
-            rexList.Add(EpisodeNum.DDPlusStars_Num_CaptureGroup, new Regex(aRegEx1));
-            rexList.Add(EpisodeNum.DDPlusStars_SNum_CaptureGroup, new Regex(aRegEx2));
-            rexList.Add(EpisodeNum.DDPlusStars_SMax_CaptureGroup, new Regex(aRegEx3));
+            rexList.Add(EpisodeNum.Onscreen_Series_CaptureGroup, new Regex(aRegEx1));
+            rexList.Add(EpisodeNum.Onscreen_Episode_CaptureGroup, new Regex(aRegEx2));
+            rexList.Add(EpisodeNum.Onscreen_Part_CaptureGroup, new Regex(aRegEx3));
 
-            matchList.Add(EpisodeNum.DDPlusStars_Num_CaptureGroup, rexList[EpisodeNum.DDPlusStars_Num_CaptureGroup].Matches(iVal));
-            matchList.Add(EpisodeNum.DDPlusStars_SNum_CaptureGroup, rexList[EpisodeNum.DDPlusStars_SNum_CaptureGroup].Matches(iVal));
-            matchList.Add(EpisodeNum.DDPlusStars_SMax_CaptureGroup, rexList[EpisodeNum.DDPlusStars_SMax_CaptureGroup].Matches(iVal));
+            matchList.Add(EpisodeNum.Onscreen_Series_CaptureGroup, rexList[EpisodeNum.Onscreen_Series_CaptureGroup].Matches(iVal));
+            matchList.Add(EpisodeNum.Onscreen_Episode_CaptureGroup, rexList[EpisodeNum.Onscreen_Episode_CaptureGroup].Matches(iVal));
+            matchList.Add(EpisodeNum.Onscreen_Part_CaptureGroup, rexList[EpisodeNum.Onscreen_Part_CaptureGroup].Matches(iVal));
 
             foreach (var mc in matchList)
             {
@@ -1364,7 +1364,7 @@ namespace FENRIREL.common.xmltv
             // The value is only rejected when none of the three regexes matches at all.
             if (!bFound)
             {
-                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_Value_InvalidFormat, iVal));
+                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_Value_InvalidFormat, iVal));
             }
 
             foreach (var mc in matchList)
@@ -1377,56 +1377,56 @@ namespace FENRIREL.common.xmltv
                         {
                             // The group name encodes both the field kind and its numbering offset.
                             // A name in the wrong form is a pattern error, not a value error.
-                            Match iMatch2 = Regex.Match(iKey, EpisodeNum.DDPlusStars_NumType_RegEx);
+                            Match iMatch2 = Regex.Match(iKey, EpisodeNum.Onscreen_NumType_RegEx);
 
                             if (!iMatch2.Success)
                             {
-                                throw new FormatException(string.Format(EpisodeNum.DDPlusStars_NumType_InvalidFormat, iKey));
+                                throw new FormatException(string.Format(EpisodeNum.Onscreen_NumType_InvalidFormat, iKey));
                             }
 
                             // The offset turns a number from the value into the one-based number
                             // stored in the field.
-                            int tMod = int.Parse(iMatch2.Groups[EpisodeNum.DDPlusStars_NumMod_GroupName].Value);
+                            int tMod = int.Parse(iMatch2.Groups[EpisodeNum.Onscreen_NumMod_GroupName].Value);
 
-                            int tDDPlusStarsType = 0;
+                            int tOnscreenType = 0;
 
-                            string tValType = iMatch2.Groups[EpisodeNum.DDPlusStars_NumType_GroupName].Value;
+                            string tValType = iMatch2.Groups[EpisodeNum.Onscreen_NumType_GroupName].Value;
 
                             switch (tValType)
                             {
                                 case EpisodeNum.Num:
                                     {
-                                        tDDPlusStarsType = 1;
+                                        tOnscreenType = 1;
                                     }
                                     break;
                                 case EpisodeNum.SNum:
                                     {
-                                        tDDPlusStarsType = 2;
+                                        tOnscreenType = 2;
                                     }
                                     break;
                                 case EpisodeNum.SMax:
                                     {
-                                        tDDPlusStarsType = 3;
+                                        tOnscreenType = 3;
                                     }
                                     break;
                                 case EpisodeNum.DD:
                                     {
-                                        tDDPlusStarsType = 4;
+                                        tOnscreenType = 4;
                                     }
                                     break;
                                 case EpisodeNum.SD:
                                     {
-                                        tDDPlusStarsType = 5;
+                                        tOnscreenType = 5;
                                     }
                                     break;
                                 case EpisodeNum.DDD:
                                     {
-                                        tDDPlusStarsType = 6;
+                                        tOnscreenType = 6;
                                     }
                                     break;
                             }
 
-                            switch (tDDPlusStarsType)
+                            switch (tOnscreenType)
                             {
                                 case 1:
                                     {
@@ -1446,7 +1446,7 @@ namespace FENRIREL.common.xmltv
                                             }
                                             else if (tVal != this._Series)
                                             {
-                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameValue_NotMatch, iVal));
+                                                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameSeries_NotMatch, iVal));
                                             }
                                         }
                                     }
@@ -1463,7 +1463,7 @@ namespace FENRIREL.common.xmltv
                                             }
                                             else if (tVal != this._SeriesTotal)
                                             {
-                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameSeriesTotal_NotMatch, iVal));
+                                                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameSeriesTotal_NotMatch, iVal));
                                             }
                                         }
                                     }
@@ -1480,7 +1480,7 @@ namespace FENRIREL.common.xmltv
                                             }
                                             else if (tVal != this._Episode)
                                             {
-                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisode_NotMatch, iVal));
+                                                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameEpisode_NotMatch, iVal));
                                             }
                                         }
                                     }
@@ -1497,7 +1497,7 @@ namespace FENRIREL.common.xmltv
                                             }
                                             else if (tVal != this._EpisodeTotal)
                                             {
-                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisodeTotal_NotMatch, iVal));
+                                                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameEpisodeTotal_NotMatch, iVal));
                                             }
                                         }
                                     }
@@ -1514,7 +1514,7 @@ namespace FENRIREL.common.xmltv
                                             }
                                             else if (tVal != this._Part)
                                             {
-                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePart_NotMatch, iVal));
+                                                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SamePart_NotMatch, iVal));
                                             }
                                         }
                                     }
@@ -1531,7 +1531,7 @@ namespace FENRIREL.common.xmltv
                                             }
                                             else if (tVal != this._PartTotal)
                                             {
-                                                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePartTotal_NotMatch, iVal));
+                                                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SamePartTotal_NotMatch, iVal));
                                             }
                                         }
                                     }
@@ -1544,10 +1544,10 @@ namespace FENRIREL.common.xmltv
 
             // The range check runs only after every match has been applied, so a total given after
             // its number is still compared against it.
-            this.VerifyDDPlusStars(iVal);
+            this.VerifyRanges(iVal);
         }
 
-        private void Convert_DDPlusStars(string iVal, string aRegEx)
+        private void Convert_Onscreen(string iVal, string aRegEx)
         {
             // Custom patterns match case-insensitively, unlike the built-in regexes.
             Regex rex = new Regex(aRegEx, RegexOptions.IgnoreCase);
@@ -1556,7 +1556,7 @@ namespace FENRIREL.common.xmltv
             // Import turns into the all-unset state.
             if (0 >= matches.Count)
             {
-                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_Pattern_NoMatch, iVal));
+                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_Pattern_NoMatch, iVal));
             }
 
             foreach (Match mat in matches)
@@ -1565,54 +1565,54 @@ namespace FENRIREL.common.xmltv
                 {
                     if ((mat.Groups[iKey].Success) && (!Regex.IsMatch(iKey, EpisodeNum.DEFAULT_GROUPS_REGEX)))
                     {
-                        Match iMatch2 = Regex.Match(iKey, EpisodeNum.DDPlusStars_NumType_RegEx);
+                        Match iMatch2 = Regex.Match(iKey, EpisodeNum.Onscreen_NumType_RegEx);
 
                         if (!iMatch2.Success)
                         {
-                            throw new FormatException(string.Format(EpisodeNum.DDPlusStars_NumType_InvalidFormat, iKey));
+                            throw new FormatException(string.Format(EpisodeNum.Onscreen_NumType_InvalidFormat, iKey));
                         }
 
-                        int tMod = int.Parse(iMatch2.Groups[EpisodeNum.DDPlusStars_NumMod_GroupName].Value);
+                        int tMod = int.Parse(iMatch2.Groups[EpisodeNum.Onscreen_NumMod_GroupName].Value);
 
-                        int tDDPlusStarsType = 0;
+                        int tOnscreenType = 0;
 
-                        string tValType = iMatch2.Groups[EpisodeNum.DDPlusStars_NumType_GroupName].Value;
+                        string tValType = iMatch2.Groups[EpisodeNum.Onscreen_NumType_GroupName].Value;
 
                         switch (tValType)
                         {
                             case EpisodeNum.Num:
                                 {
-                                    tDDPlusStarsType = 1;
+                                    tOnscreenType = 1;
                                 }
                                 break;
                             case EpisodeNum.SNum:
                                 {
-                                    tDDPlusStarsType = 2;
+                                    tOnscreenType = 2;
                                 }
                                 break;
                             case EpisodeNum.SMax:
                                 {
-                                    tDDPlusStarsType = 3;
+                                    tOnscreenType = 3;
                                 }
                                 break;
                             case EpisodeNum.DD:
                                 {
-                                    tDDPlusStarsType = 4;
+                                    tOnscreenType = 4;
                                 }
                                 break;
                             case EpisodeNum.SD:
                                 {
-                                    tDDPlusStarsType = 5;
+                                    tOnscreenType = 5;
                                 }
                                 break;
                             case EpisodeNum.DDD:
                                 {
-                                    tDDPlusStarsType = 6;
+                                    tOnscreenType = 6;
                                 }
                                 break;
                         }
 
-                        switch (tDDPlusStarsType)
+                        switch (tOnscreenType)
                         {
                             case 1:
                                 {
@@ -1626,7 +1626,7 @@ namespace FENRIREL.common.xmltv
                                         }
                                         else if (tVal != this._Series)
                                         {
-                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameValue_NotMatch, iVal));
+                                            throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameSeries_NotMatch, iVal));
                                         }
                                     }
                                 }
@@ -1643,7 +1643,7 @@ namespace FENRIREL.common.xmltv
                                         }
                                         else if (tVal != this._SeriesTotal)
                                         {
-                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameSeriesTotal_NotMatch, iVal));
+                                            throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameSeriesTotal_NotMatch, iVal));
                                         }
                                     }
                                 }
@@ -1660,7 +1660,7 @@ namespace FENRIREL.common.xmltv
                                         }
                                         else if (tVal != this._Episode)
                                         {
-                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisode_NotMatch, iVal));
+                                            throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameEpisode_NotMatch, iVal));
                                         }
                                     }
                                 }
@@ -1677,7 +1677,7 @@ namespace FENRIREL.common.xmltv
                                         }
                                         else if (tVal != this._EpisodeTotal)
                                         {
-                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SameEpisodeTotal_NotMatch, iVal));
+                                            throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SameEpisodeTotal_NotMatch, iVal));
                                         }
                                     }
                                 }
@@ -1694,7 +1694,7 @@ namespace FENRIREL.common.xmltv
                                         }
                                         else if (tVal != this._Part)
                                         {
-                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePart_NotMatch, iVal));
+                                            throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SamePart_NotMatch, iVal));
                                         }
                                     }
                                 }
@@ -1711,7 +1711,7 @@ namespace FENRIREL.common.xmltv
                                         }
                                         else if (tVal != this._PartTotal)
                                         {
-                                            throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SamePartTotal_NotMatch, iVal));
+                                            throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SamePartTotal_NotMatch, iVal));
                                         }
                                     }
                                 }
@@ -1721,34 +1721,34 @@ namespace FENRIREL.common.xmltv
                 }
             }
 
-            this.VerifyDDPlusStars(iVal);
+            this.VerifyRanges(iVal);
         }
 
         /// <summary>
         /// Rejects a number larger than its total. The check is skipped while either side is unset,
         /// so partial data passes. A number equal to its total is allowed.
         /// </summary>
-        private void VerifyDDPlusStars(string iVal)
+        private void VerifyRanges(string iVal)
         {
             if (0 <= this._SeriesTotal
                && 0 <= this._Series
                && this._Series > this._SeriesTotal)
             {
-                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_SeriesNum_InvalidRange, iVal, this._Series, this._SeriesTotal));
+                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_SeriesNum_InvalidRange, iVal, this._Series, this._SeriesTotal));
             }
 
             if (0 <= this._EpisodeTotal
                && 0 <= this._Episode
                && this._Episode > this._EpisodeTotal)
             {
-                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_EpisodeNum_InvalidRange, iVal, this._Episode, this._EpisodeTotal));
+                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_EpisodeNum_InvalidRange, iVal, this._Episode, this._EpisodeTotal));
             }
 
             if (0 <= this._PartTotal
                && 0 <= this._Part
                && this._Part > this._PartTotal)
             {
-                throw new ArgumentException(string.Format(EpisodeNum.DDPlusStars_PartNum_InvalidRange, iVal, this._Part, this._PartTotal));
+                throw new ArgumentException(string.Format(EpisodeNum.Onscreen_PartNum_InvalidRange, iVal, this._Part, this._PartTotal));
             }
         }
 
@@ -1764,9 +1764,9 @@ namespace FENRIREL.common.xmltv
 
             if (!matches.Success)
             {
-                // On failure the system attribute is switched to the star notation before
+                // On failure the system attribute is switched to the onscreen notation before
                 // throwing. Callers that catch the error are left with that attribute.
-                this.SetAttribute(Attr_System, EpisodeNum.DDPlusStars);
+                this.SetAttribute(Attr_System, EpisodeNum.Onscreen);
 
                 throw new ArgumentException(string.Format(EpisodeNum.Xmltv_ns_Value_InvalidFormat, aVal));
             }
@@ -1824,7 +1824,7 @@ namespace FENRIREL.common.xmltv
                 this._PartTotal = int.MinValue;
             }
 
-            this.VerifyDDPlusStars(aVal);
+            this.VerifyRanges(aVal);
         }
 
         /// <summary>
@@ -1874,19 +1874,19 @@ namespace FENRIREL.common.xmltv
         }
 
         /// <summary>
-        /// Fills a star template with the current numbers. An empty template falls back to the
+        /// Fills an onscreen template with the current numbers. An empty template falls back to the
         /// default one. A placeholder whose field is unset is dropped together with the literal
         /// text before it.
         /// </summary>
-        private string Convert_DDPlusStars(string aVal = null)
+        private string Convert_Onscreen(string aVal = null)
         {
             String res = EpisodeNum.Null;
             if (string.IsNullOrEmpty(aVal))
             {
-                aVal = EpisodeNum.DDPlusStars_Default_Val;
+                aVal = EpisodeNum.Onscreen_Default_Val;
             }
 
-            Regex rex = new Regex(EpisodeNum.DDPlusStars_Regex);
+            Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
             MatchCollection matches = rex.Matches(aVal);
             if (0 < matches.Count)
             {
@@ -1906,7 +1906,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._SeriesTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.SNum, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SNum, EpisodeNum.Null);
                                     // This inverts the parse offset: the written value is field -
                                     // (1 - mod). For example, series 3 with mod 0 is written as 2.
                                     res += tVal + (this._SeriesTotal - (1 - int.Parse(tMod))).ToString();
@@ -1916,7 +1916,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._Series)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.Num, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Num, EpisodeNum.Null);
                                     res += tVal + (this._Series - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1924,7 +1924,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._EpisodeTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.DD, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.DD, EpisodeNum.Null);
                                     res += tVal + (this._EpisodeTotal - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1932,7 +1932,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._Episode)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.SMax, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SMax, EpisodeNum.Null);
                                     res += tVal + (this._Episode - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1940,7 +1940,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._PartTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.DDD, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.DDD, EpisodeNum.Null);
                                     res += tVal + (this._PartTotal - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1948,7 +1948,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._Part)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.DDPlusStars_Marker, EpisodeNum.Null).Replace(EpisodeNum.SD, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SD, EpisodeNum.Null);
                                     res += tVal + (this._Part - (1 - int.Parse(tMod))).ToString();
                                 }
                             }

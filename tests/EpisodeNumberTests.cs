@@ -85,8 +85,8 @@ namespace FENRIREL.common.xmltv.Tests
             EpisodeNum n = new EpisodeNum(Xml.Element(XmltvNs));
 
             Assert.Equal(new[] { 3, 5, 4, 10, int.MinValue, int.MinValue }, new[] { n.Series, n.SeriesTotal, n.Episode, n.EpisodeTotal, n.Part, n.PartTotal });
-            Assert.Equal("<episode-num system=\"onscreen\">S3/5 E4/10</episode-num>", n.Export(new XmlDocument(), EpisodeNum.DDPlusStars).OuterXml);
-            Assert.Equal("<episode-num system=\"debug\">2/5.3/10. | S3/5 E4/10</episode-num>", n.Export(null, EpisodeNum.TiVoAndDDPlusStars).OuterXml);
+            Assert.Equal("<episode-num system=\"onscreen\">S3/5 E4/10</episode-num>", n.Export(new XmlDocument(), EpisodeNum.Onscreen).OuterXml);
+            Assert.Equal("<episode-num system=\"debug\">2/5.3/10. | S3/5 E4/10</episode-num>", n.Export(null, EpisodeNum.Debug).OuterXml);
             Assert.Equal(XmltvNs, n.Export(new XmlDocument()).OuterXml);
             Assert.Equal(4f / 6f, n.SubPartsRatio, 5);
         }
@@ -94,7 +94,7 @@ namespace FENRIREL.common.xmltv.Tests
         [Fact]
         public void OnscreenIsReadFromValueAndSystemOrWithAPattern()
         {
-            EpisodeNum n = new EpisodeNum("S2 E5", EpisodeNum.DDPlusStars);
+            EpisodeNum n = new EpisodeNum("S2 E5", EpisodeNum.Onscreen);
             Assert.Equal("1.4.", n.ToString(EpisodeNum.Xmltv_ns));
             Assert.Equal("S2 E5", n.ToString());
             n.Import(Xml.Element("<episode-num system=\"onscreen\">S3 E6</episode-num>"));
@@ -105,14 +105,14 @@ namespace FENRIREL.common.xmltv.Tests
             Assert.Equal("<episode-num system=\"onscreen\">3X04</episode-num>", p.Export(new XmlDocument()).OuterXml);
             Assert.Equal(3, p.Series);
             Assert.Equal(4, p.Episode);
-            Assert.Equal("S3 E4", p.ToString(EpisodeNum.DDPlusStars));
-            Assert.Equal("3x4", p.ToString(EpisodeNum.DDPlusStars, "'S1'x'E1'"));
+            Assert.Equal("S3 E4", p.ToString(EpisodeNum.Onscreen));
+            Assert.Equal("3x4", p.ToString(EpisodeNum.Onscreen, "'S1'x'E1'"));
         }
 
         [Fact]
         public void SettingSystemOrValueParsesAgain()
         {
-            EpisodeNum n = new EpisodeNum("1.2.", EpisodeNum.DDPlusStars);
+            EpisodeNum n = new EpisodeNum("1.2.", EpisodeNum.Onscreen);
             Assert.Equal(int.MinValue, n.Series);
 
             n.System = EpisodeNum.Xmltv_ns;
@@ -139,7 +139,7 @@ namespace FENRIREL.common.xmltv.Tests
             Assert.False(n.Import("onscreen", "5/3", "'St1'/'S1'"));
             Assert.Throws<FormatException>(() => EpisodeNum.Parse("onscreen", "5/3", "'St1'/'S1'"));
             Assert.False(EpisodeNum.TryParse("xmltv_ns", "x.y", out EpisodeNum _));
-            Assert.Null(n.Export(new XmlDocument(), EpisodeNum.DDPlusStars));
+            Assert.Null(n.Export(new XmlDocument(), EpisodeNum.Onscreen));
 
             Assert.True(EpisodeNum.IsValidXmltv_ns("1/3.4."));
             Assert.False(EpisodeNum.IsValidXmltv_ns("S1 E2"));
