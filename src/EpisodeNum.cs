@@ -54,43 +54,43 @@ namespace FENRIREL.common.xmltv
         /// <summary>
         /// Placeholder kinds: series, series total, episode, episode total, part, part total.
         /// </summary>
-        private const string Num = "S";
-        private const string SNum = "St";
-        private const string SMax = "E";
-        private const string DD = "Et";
-        private const string SD = "P";
-        private const string DDD = "Pt";
+        private const string Series_Type = "S";
+        private const string SeriesTotal_Type = "St";
+        private const string Episode_Type = "E";
+        private const string EpisodeTotal_Type = "Et";
+        private const string Part_Type = "P";
+        private const string PartTotal_Type = "Pt";
 
-        private const string DDD_Absolute_Starts_With = "'St";
-        private const string SD_Absolute_Starts_With = "'S";
-        private const string DD_Absolute_Starts_With = "'Et";
-        private const string SD_Max_Absolute_Starts_With = "'E";
-        private const string DD_Max_Absolute_Starts_With = "'Pt";
-        private const string DDD_Max_Absolute_Starts_With = "'P";
+        private const string SeriesTotal_Starts_With = "'St";
+        private const string Series_Starts_With = "'S";
+        private const string EpisodeTotal_Starts_With = "'Et";
+        private const string Episode_Starts_With = "'E";
+        private const string PartTotal_Starts_With = "'Pt";
+        private const string Part_Starts_With = "'P";
 
-        private const string DDD_RegexGroup = @"S\s*(?'S1'\d*)(\s*/\s*(?'St1'\d*)){0,1}";
-        private const string DD_RegexGroup = @"E\s*(?'E1'\d*)(\s*/\s*(?'Et1'\d*)){0,1}";
-        private const string SD_RegexGroup = @"P\s*(?'P1'\d*)(\s*/\s*(?'Pt1'\d*)){0,1}";
+        private const string Series_RegexGroup = @"S\s*(?'S1'\d*)(\s*/\s*(?'St1'\d*)){0,1}";
+        private const string Episode_RegexGroup = @"E\s*(?'E1'\d*)(\s*/\s*(?'Et1'\d*)){0,1}";
+        private const string Part_RegexGroup = @"P\s*(?'P1'\d*)(\s*/\s*(?'Pt1'\d*)){0,1}";
         private const string Onscreen_Series_CaptureGroup = "series";
         private const string Onscreen_Episode_CaptureGroup = "episode";
         private const string Onscreen_Part_CaptureGroup = "parts";
         private const string Onscreen_Default_Val = "S'S1'/'St1' E'E1'/'Et1' P'P1'/'Pt1'";
 
-        private const string SD_Before_DD_Msg = "'St' is defined befor 'S'";
-        private const string SD_Max_Before_DD_Msg = "'E' seen between 'S' and 'St'";
-        private const string DDD_Absolute_Before_DD_Msg = "'Et' seen between 'S' and 'St'";
-        private const string DD_Max_Absolute_Before_DD_Msg = "'P' seen between 'S' and 'St'";
-        private const string SD_Max_Absolute_Before_DD_Msg = "'Pt' seen between 'S' and 'St'";
-        private const string SD_Max_Before_DDD_Absolute_Msg = "'Et' is defined befor 'E'";
-        private const string SD_Before_DDD_Absolute_Msg = "'S' seen between 'E' and 'Et'";
-        private const string SD_Before_SD_Max_Msg = "'St' seen between 'E' and 'Et'";
-        private const string DDD_Absolute_Before_SD_Max_Msg = "'P' seen between 'E' and 'Et'";
-        private const string DD_Max_Absolute_Before_SD_Max_Msg = "'Pt' seen between 'E' and 'Et'";
-        private const string SD_Before_DDD_Max_Msg = "'Pt' is defined befor 'P'";
-        private const string DDD_Max_Absolute_Before_DD_Msg = "'S' seen between 'P' and 'Pt'";
-        private const string DD_Max_Absolute_Before_SD_Msg = "'St' seen between 'P' and 'Pt'";
-        private const string SD_Max_Before_DDD_Max_Msg = "'E' seen between 'P' and 'Pt'";
-        private const string DDD_Absolute_Before_DDD_Max_Msg = "'Et' seen between 'P' and 'Pt'";
+        private const string SeriesTotal_Before_Series_Msg = "'St' is defined befor 'S'";
+        private const string Episode_Within_Series_Msg = "'E' seen between 'S' and 'St'";
+        private const string EpisodeTotal_Within_Series_Msg = "'Et' seen between 'S' and 'St'";
+        private const string Part_Within_Series_Msg = "'P' seen between 'S' and 'St'";
+        private const string PartTotal_Within_Series_Msg = "'Pt' seen between 'S' and 'St'";
+        private const string EpisodeTotal_Before_Episode_Msg = "'Et' is defined befor 'E'";
+        private const string Series_Within_Episode_Msg = "'S' seen between 'E' and 'Et'";
+        private const string SeriesTotal_Within_Episode_Msg = "'St' seen between 'E' and 'Et'";
+        private const string Part_Within_Episode_Msg = "'P' seen between 'E' and 'Et'";
+        private const string PartTotal_Within_Episode_Msg = "'Pt' seen between 'E' and 'Et'";
+        private const string PartTotal_Before_Part_Msg = "'Pt' is defined befor 'P'";
+        private const string Series_Within_Part_Msg = "'S' seen between 'P' and 'Pt'";
+        private const string SeriesTotal_Within_Part_Msg = "'St' seen between 'P' and 'Pt'";
+        private const string Episode_Within_Part_Msg = "'E' seen between 'P' and 'Pt'";
+        private const string EpisodeTotal_Within_Part_Msg = "'Et' seen between 'P' and 'Pt'";
 
         private const string Onscreen_Value_InvalidFormat = "Could not find any subpart during parsing episode-num \"{0}\"";
         private const string Onscreen_NumType_InvalidFormat = "Unsupported named regex group ('{0}') in episode-num parsing";
@@ -587,9 +587,9 @@ namespace FENRIREL.common.xmltv
                         if (string.IsNullOrEmpty(aPattern))
                         {
                             this.Convert_Onscreen(aVal,
-                                                        EpisodeNum.DDD_RegexGroup,
-                                                        EpisodeNum.DD_RegexGroup,
-                                                        EpisodeNum.SD_RegexGroup);
+                                                        EpisodeNum.Series_RegexGroup,
+                                                        EpisodeNum.Episode_RegexGroup,
+                                                        EpisodeNum.Part_RegexGroup);
                         }
                         else
                         {
@@ -658,23 +658,23 @@ namespace FENRIREL.common.xmltv
         /// Builds regex fragments from an onscreen template, sorting each placeholder into one of three
         /// outputs. Throws FormatException when placeholders appear in a disallowed order.
         /// </summary>
-        private bool Convert_Onscreen(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
+        private bool Convert_Onscreen(string aVal, out string aSeriesRegEx, out string aEpisodeRegEx, out string aPartRegEx)
         {
-            aValue = EpisodeNum.Null;
-            aSVal = EpisodeNum.Null;
-            aSMaxVal = EpisodeNum.Null;
+            aSeriesRegEx = EpisodeNum.Null;
+            aEpisodeRegEx = EpisodeNum.Null;
+            aPartRegEx = EpisodeNum.Null;
 
             Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
             MatchCollection matches = rex.Matches(aVal);
 
             if (0 < matches.Count)
             {
-                Match matDDD = null;
-                Match matDD = null;
-                Match matSD = null;
-                Match matSDMax = null;
-                Match matSDAbs = null;
-                Match matSDMaxAbs = null;
+                Match matPart = null;
+                Match matSeries = null;
+                Match matSeriesTotal = null;
+                Match matEpisode = null;
+                Match matPartTotal = null;
+                Match matEpisodeTotal = null;
 
                 // Every match is visited once for each named group that succeeded, so the last
                 // match of each kind wins.
@@ -688,29 +688,29 @@ namespace FENRIREL.common.xmltv
                             // The buckets are chosen by prefix, and the order of these tests
                             // matters. A prefix that is itself the start of a longer one has to be
                             // tested after it.
-                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                             {
-                                matSD = mat;
+                                matSeriesTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                             {
-                                matDD = mat;
+                                matSeries = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                             {
-                                matSDMaxAbs = mat;
+                                matEpisodeTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                             {
-                                matSDMax = mat;
+                                matEpisode = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                             {
-                                matSDAbs = mat;
+                                matPartTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                             {
-                                matDDD = mat;
+                                matPart = mat;
                             }
                         }
                     }
@@ -718,145 +718,145 @@ namespace FENRIREL.common.xmltv
 
                 // The paired checks below only run when both ends of a pair were found. An order
                 // violation between unpaired kinds passes silently.
-                if (null != matSD
-                    && null != matDD)
+                if (null != matSeriesTotal
+                    && null != matSeries)
                 {
 
-                    if (matSD.Index < matDD.Index)
+                    if (matSeriesTotal.Index < matSeries.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.SeriesTotal_Before_Series_Msg));
                     }
 
-                    if (null != matSDMax
-                        && matSDMax.Index > matDD.Index
-                        && matSDMax.Index < matSD.Index)
+                    if (null != matEpisode
+                        && matEpisode.Index > matSeries.Index
+                        && matEpisode.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Episode_Within_Series_Msg));
                     }
 
-                    if (null != matSDMaxAbs
-                        && matSDMaxAbs.Index > matDD.Index
-                        && matSDMaxAbs.Index < matSD.Index)
+                    if (null != matEpisodeTotal
+                        && matEpisodeTotal.Index > matSeries.Index
+                        && matEpisodeTotal.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.EpisodeTotal_Within_Series_Msg));
                     }
 
-                    if (null != matDDD
-                        && matDDD.Index > matDD.Index
-                        && matDDD.Index < matSD.Index)
+                    if (null != matPart
+                        && matPart.Index > matSeries.Index
+                        && matPart.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Part_Within_Series_Msg));
                     }
 
-                    if (null != matSDAbs
-                        && matSDAbs.Index > matDD.Index
-                        && matSDAbs.Index < matSD.Index)
+                    if (null != matPartTotal
+                        && matPartTotal.Index > matSeries.Index
+                        && matPartTotal.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.PartTotal_Within_Series_Msg));
                     }
                 }
 
 
-                if (null != matSDMaxAbs
-                    && null != matSDMax)
+                if (null != matEpisodeTotal
+                    && null != matEpisode)
                 {
 
-                    if (matSDMaxAbs.Index < matSDMax.Index)
+                    if (matEpisodeTotal.Index < matEpisode.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Absolute_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.EpisodeTotal_Before_Episode_Msg));
                     }
 
-                    if (null != matDD
-                        && matDD.Index > matSDMax.Index
-                        && matDD.Index < matSDMaxAbs.Index)
+                    if (null != matSeries
+                        && matSeries.Index > matEpisode.Index
+                        && matSeries.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Absolute_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Series_Within_Episode_Msg));
                     }
 
-                    if (null != matSD
-                        && matSD.Index > matSDMax.Index
-                        && matSD.Index < matSDMaxAbs.Index)
+                    if (null != matSeriesTotal
+                        && matSeriesTotal.Index > matEpisode.Index
+                        && matSeriesTotal.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_SD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.SeriesTotal_Within_Episode_Msg));
                     }
 
-                    if (null != matDDD
-                        && matDDD.Index > matSDMax.Index
-                        && matDDD.Index < matSDMaxAbs.Index)
+                    if (null != matPart
+                        && matPart.Index > matEpisode.Index
+                        && matPart.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_SD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Part_Within_Episode_Msg));
                     }
 
-                    if (null != matSDAbs
-                        && matSDAbs.Index > matSDMax.Index
-                        && matSDAbs.Index < matSDMaxAbs.Index)
+                    if (null != matPartTotal
+                        && matPartTotal.Index > matEpisode.Index
+                        && matPartTotal.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.PartTotal_Within_Episode_Msg));
                     }
                 }
 
-                if (null != matSDAbs
-                    && null != matDDD)
+                if (null != matPartTotal
+                    && null != matPart)
                 {
 
-                    if (matSDAbs.Index < matDDD.Index)
+                    if (matPartTotal.Index < matPart.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.PartTotal_Before_Part_Msg));
                     }
 
-                    if (null != matDD
-                        && matDD.Index > matDDD.Index
-                        && matDD.Index < matSDAbs.Index)
+                    if (null != matSeries
+                        && matSeries.Index > matPart.Index
+                        && matSeries.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Max_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Series_Within_Part_Msg));
                     }
 
-                    if (null != matSD
-                        && matSD.Index > matDDD.Index
-                        && matSD.Index < matSDAbs.Index)
+                    if (null != matSeriesTotal
+                        && matSeriesTotal.Index > matPart.Index
+                        && matSeriesTotal.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.SeriesTotal_Within_Part_Msg));
                     }
 
-                    if (null != matSDMax
-                        && matSDMax.Index > matDDD.Index
-                        && matSDMax.Index < matSDAbs.Index)
+                    if (null != matEpisode
+                        && matEpisode.Index > matPart.Index
+                        && matEpisode.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Episode_Within_Part_Msg));
                     }
 
-                    if (null != matSDMaxAbs
-                        && matSDMaxAbs.Index > matDDD.Index
-                        && matSDMaxAbs.Index < matSDAbs.Index)
+                    if (null != matEpisodeTotal
+                        && matEpisodeTotal.Index > matPart.Index
+                        && matEpisodeTotal.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DDD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.EpisodeTotal_Within_Part_Msg));
                     }
                 }
 
                 List<Match> lst = new List<Match>();
-                if (null != matDD)
+                if (null != matSeries)
                 {
-                    lst.Add(matDD);
+                    lst.Add(matSeries);
                 }
-                if (null != matSD)
+                if (null != matSeriesTotal)
                 {
-                    lst.Add(matSD);
+                    lst.Add(matSeriesTotal);
                 }
-                if (null != matSDMax)
+                if (null != matEpisode)
                 {
-                    lst.Add(matSDMax);
+                    lst.Add(matEpisode);
                 }
-                if (null != matSDMaxAbs)
+                if (null != matEpisodeTotal)
                 {
-                    lst.Add(matSDMaxAbs);
+                    lst.Add(matEpisodeTotal);
                 }
-                if (null != matDDD)
+                if (null != matPart)
                 {
-                    lst.Add(matDDD);
+                    lst.Add(matPart);
                 }
-                if (null != matSDAbs)
+                if (null != matPartTotal)
                 {
-                    lst.Add(matSDAbs);
+                    lst.Add(matPartTotal);
                 }
 
                 // The fragments are assembled in source order, so the literal text between
@@ -876,29 +876,29 @@ namespace FENRIREL.common.xmltv
                     tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
                     tVal += EpisodeNum.Onscreen_RegexStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
-                    if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                    if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                     {
-                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aSeriesRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                     {
-                        aValue += tVal;
+                        aSeriesRegEx += tVal;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                     {
-                        aSVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aEpisodeRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                     {
-                        aSVal += tVal;
+                        aEpisodeRegEx += tVal;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                     {
-                        aSMaxVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aPartRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                     {
-                        aSMaxVal += tVal;
+                        aPartRegEx += tVal;
                     }
                     else
                     {
@@ -912,15 +912,15 @@ namespace FENRIREL.common.xmltv
         }
 
         /// <summary>
-        /// Mirrors the method above for the combined notation, with its own assignment of prefixes
-        /// to buckets. Returns false when the template has no placeholders.
+        /// Mirrors the method above, with the same assignment of prefixes to buckets. Returns false
+        /// when the template has no placeholders.
         /// </summary>
-        private bool Convert_OnscreenModular(string aVal, out string aValue, out string aSVal, out string aSMaxVal)
+        private bool Convert_OnscreenModular(string aVal, out string aSeriesRegEx, out string aEpisodeRegEx, out string aPartRegEx)
         {
             bool res = false;
-            aValue = EpisodeNum.Null;
-            aSVal = EpisodeNum.Null;
-            aSMaxVal = EpisodeNum.Null;
+            aSeriesRegEx = EpisodeNum.Null;
+            aEpisodeRegEx = EpisodeNum.Null;
+            aPartRegEx = EpisodeNum.Null;
             int iLast = 0;
 
             Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
@@ -928,12 +928,12 @@ namespace FENRIREL.common.xmltv
 
             if (0 < matches.Count)
             {
-                Match matDD = null;
-                Match matSD = null;
-                Match matDDD = null;
-                Match matSDMax = null;
-                Match matSDAbs = null;
-                Match matSDMaxAbs = null;
+                Match matSeriesTotal = null;
+                Match matSeries = null;
+                Match matEpisodeTotal = null;
+                Match matPart = null;
+                Match matEpisode = null;
+                Match matPartTotal = null;
 
                 foreach (Match mat in matches)
                 {
@@ -942,173 +942,173 @@ namespace FENRIREL.common.xmltv
                         if ((!Regex.IsMatch(iVal, EpisodeNum.DEFAULT_GROUPS_REGEX))
                             && mat.Groups[iVal].Success)
                         {
-                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                             {
-                                matDD = mat;
+                                matSeriesTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                             {
-                                matSD = mat;
+                                matSeries = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                             {
-                                matDDD = mat;
+                                matEpisodeTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                             {
-                                matSDAbs = mat;
+                                matEpisode = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                             {
-                                matSDMaxAbs = mat;
+                                matPartTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                             {
-                                matSDMax = mat;
+                                matPart = mat;
                             }
                         }
                     }
                 }
 
-                if (null != matDD
-                    && null != matSD)
+                if (null != matSeriesTotal
+                    && null != matSeries)
                 {
 
-                    if (matDD.Index < matSD.Index)
+                    if (matSeriesTotal.Index < matSeries.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.SeriesTotal_Before_Series_Msg));
                     }
 
-                    if (null != matSDAbs
-                        && matSDAbs.Index > matSD.Index
-                        && matSDAbs.Index < matDD.Index)
+                    if (null != matEpisode
+                        && matEpisode.Index > matSeries.Index
+                        && matEpisode.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Episode_Within_Series_Msg));
                     }
 
-                    if (null != matDDD
-                        && matDDD.Index > matSD.Index
-                        && matDDD.Index < matDD.Index)
+                    if (null != matEpisodeTotal
+                        && matEpisodeTotal.Index > matSeries.Index
+                        && matEpisodeTotal.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.EpisodeTotal_Within_Series_Msg));
                     }
 
-                    if (null != matSDMax
-                        && matSDMax.Index > matSD.Index
-                        && matSDMax.Index < matDD.Index)
+                    if (null != matPart
+                        && matPart.Index > matSeries.Index
+                        && matPart.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Part_Within_Series_Msg));
                     }
 
-                    if (null != matSDMaxAbs
-                        && matSDMaxAbs.Index > matSD.Index
-                        && matSDMaxAbs.Index < matDD.Index)
+                    if (null != matPartTotal
+                        && matPartTotal.Index > matSeries.Index
+                        && matPartTotal.Index < matSeriesTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.PartTotal_Within_Series_Msg));
                     }
                 }
 
 
-                if (null != matDDD
-                    && null != matSDAbs)
+                if (null != matEpisodeTotal
+                    && null != matEpisode)
                 {
 
-                    if (matDDD.Index < matSDAbs.Index)
+                    if (matEpisodeTotal.Index < matEpisode.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Absolute_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.EpisodeTotal_Before_Episode_Msg));
                     }
 
-                    if (null != matSD
-                        && matSD.Index > matSDAbs.Index
-                        && matSD.Index < matDDD.Index)
+                    if (null != matSeries
+                        && matSeries.Index > matEpisode.Index
+                        && matSeries.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Absolute_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Series_Within_Episode_Msg));
                     }
 
-                    if (null != matDD
-                        && matDD.Index > matSDAbs.Index
-                        && matDD.Index < matDDD.Index)
+                    if (null != matSeriesTotal
+                        && matSeriesTotal.Index > matEpisode.Index
+                        && matSeriesTotal.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_SD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.SeriesTotal_Within_Episode_Msg));
                     }
 
-                    if (null != matSDMax
-                        && matSDMax.Index > matSDAbs.Index
-                        && matSDMax.Index < matDDD.Index)
+                    if (null != matPart
+                        && matPart.Index > matEpisode.Index
+                        && matPart.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_SD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Part_Within_Episode_Msg));
                     }
 
-                    if (null != matSDMaxAbs
-                        && matSDMaxAbs.Index > matSDAbs.Index
-                        && matSDMaxAbs.Index < matDDD.Index)
+                    if (null != matPartTotal
+                        && matPartTotal.Index > matEpisode.Index
+                        && matPartTotal.Index < matEpisodeTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.PartTotal_Within_Episode_Msg));
                     }
                 }
 
-                if (null != matSDMaxAbs
-                    && null != matSDMax)
+                if (null != matPartTotal
+                    && null != matPart)
                 {
 
-                    if (matSDMaxAbs.Index < matSDMax.Index)
+                    if (matPartTotal.Index < matPart.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Before_DDD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.PartTotal_Before_Part_Msg));
                     }
 
-                    if (null != matSD
-                        && matSD.Index > matSDMax.Index
-                        && matSD.Index < matSDMaxAbs.Index)
+                    if (null != matSeries
+                        && matSeries.Index > matPart.Index
+                        && matSeries.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Max_Absolute_Before_DD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Series_Within_Part_Msg));
                     }
 
-                    if (null != matDD
-                        && matDD.Index > matSDMax.Index
-                        && matDD.Index < matSDMaxAbs.Index)
+                    if (null != matSeriesTotal
+                        && matSeriesTotal.Index > matPart.Index
+                        && matSeriesTotal.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DD_Max_Absolute_Before_SD_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.SeriesTotal_Within_Part_Msg));
                     }
 
-                    if (null != matSDAbs
-                        && matSDAbs.Index > matSDMax.Index
-                        && matSDAbs.Index < matSDMaxAbs.Index)
+                    if (null != matEpisode
+                        && matEpisode.Index > matPart.Index
+                        && matEpisode.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.SD_Max_Before_DDD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.Episode_Within_Part_Msg));
                     }
 
-                    if (null != matDDD
-                        && matDDD.Index > matSDMax.Index
-                        && matDDD.Index < matSDMaxAbs.Index)
+                    if (null != matEpisodeTotal
+                        && matEpisodeTotal.Index > matPart.Index
+                        && matEpisodeTotal.Index < matPartTotal.Index)
                     {
-                        throw new FormatException(string.Format(EpisodeNum.DDD_Absolute_Before_DDD_Max_Msg));
+                        throw new FormatException(string.Format(EpisodeNum.EpisodeTotal_Within_Part_Msg));
                     }
                 }
 
                 List<Match> lst = new List<Match>();
-                if (null != matSD)
+                if (null != matSeries)
                 {
-                    lst.Add(matSD);
+                    lst.Add(matSeries);
                 }
-                if (null != matDD)
+                if (null != matSeriesTotal)
                 {
-                    lst.Add(matDD);
+                    lst.Add(matSeriesTotal);
                 }
-                if (null != matSDAbs)
+                if (null != matEpisode)
                 {
-                    lst.Add(matSDAbs);
+                    lst.Add(matEpisode);
                 }
-                if (null != matDDD)
+                if (null != matEpisodeTotal)
                 {
-                    lst.Add(matDDD);
+                    lst.Add(matEpisodeTotal);
                 }
-                if (null != matSDMax)
+                if (null != matPart)
                 {
-                    lst.Add(matSDMax);
+                    lst.Add(matPart);
                 }
-                if (null != matSDMaxAbs)
+                if (null != matPartTotal)
                 {
-                    lst.Add(matSDMaxAbs);
+                    lst.Add(matPartTotal);
                 }
 
                 lst.Sort((a, b) => a.Index.CompareTo(b.Index));
@@ -1121,29 +1121,29 @@ namespace FENRIREL.common.xmltv
                     tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
                     tVal += EpisodeNum.Onscreen_RegexStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
-                    if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                    if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                     {
-                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aSeriesRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                     {
-                        aValue += tVal;
+                        aSeriesRegEx += tVal;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                     {
-                        aSVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aEpisodeRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                     {
-                        aSVal += tVal;
+                        aEpisodeRegEx += tVal;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                     {
-                        aSMaxVal += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aPartRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                     {
-                        aSMaxVal += tVal;
+                        aPartRegEx += tVal;
                     }
                     else
                     {
@@ -1172,12 +1172,12 @@ namespace FENRIREL.common.xmltv
 
             if (0 < matches.Count)
             {
-                Match matDD = null;
-                Match matSD = null;
-                Match matDDD = null;
-                Match matSDMax = null;
-                Match matSDAbs = null;
-                Match matSDMaxAbs = null;
+                Match matSeries = null;
+                Match matSeriesTotal = null;
+                Match matPart = null;
+                Match matEpisode = null;
+                Match matPartTotal = null;
+                Match matEpisodeTotal = null;
 
                 foreach (Match mat in matches)
                 {
@@ -1186,58 +1186,58 @@ namespace FENRIREL.common.xmltv
                         if ((!Regex.IsMatch(iVal, EpisodeNum.DEFAULT_GROUPS_REGEX))
                             && mat.Groups[iVal].Success)
                         {
-                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                             {
-                                matSD = mat;
+                                matSeriesTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                             {
-                                matDD = mat;
+                                matSeries = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                             {
-                                matSDMaxAbs = mat;
+                                matEpisodeTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                             {
-                                matSDMax = mat;
+                                matEpisode = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                             {
-                                matSDAbs = mat;
+                                matPartTotal = mat;
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                             {
-                                matDDD = mat;
+                                matPart = mat;
                             }
                         }
                     }
                 }
 
                 List<Match> lst = new List<Match>();
-                if (null != matDD)
+                if (null != matSeries)
                 {
-                    lst.Add(matDD);
+                    lst.Add(matSeries);
                 }
-                if (null != matSD)
+                if (null != matSeriesTotal)
                 {
-                    lst.Add(matSD);
+                    lst.Add(matSeriesTotal);
                 }
-                if (null != matSDMax)
+                if (null != matEpisode)
                 {
-                    lst.Add(matSDMax);
+                    lst.Add(matEpisode);
                 }
-                if (null != matSDMaxAbs)
+                if (null != matEpisodeTotal)
                 {
-                    lst.Add(matSDMaxAbs);
+                    lst.Add(matEpisodeTotal);
                 }
-                if (null != matDDD)
+                if (null != matPart)
                 {
-                    lst.Add(matDDD);
+                    lst.Add(matPart);
                 }
-                if (null != matSDAbs)
+                if (null != matPartTotal)
                 {
-                    lst.Add(matSDAbs);
+                    lst.Add(matPartTotal);
                 }
 
                 lst.Sort((a, b) => a.Index.CompareTo(b.Index));
@@ -1281,27 +1281,27 @@ namespace FENRIREL.common.xmltv
 
                     tVal += EpisodeNum.STMT_RK_End;
 
-                    if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                    if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                     {
                         aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                     {
                         aValue += tVal;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                     {
                         aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                     {
                         aValue += tVal;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                     {
                         aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
                     }
-                    else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                    else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                     {
                         aValue += tVal;
                     }
@@ -1394,32 +1394,32 @@ namespace FENRIREL.common.xmltv
 
                             switch (tValType)
                             {
-                                case EpisodeNum.Num:
+                                case EpisodeNum.Series_Type:
                                     {
                                         tOnscreenType = 1;
                                     }
                                     break;
-                                case EpisodeNum.SNum:
+                                case EpisodeNum.SeriesTotal_Type:
                                     {
                                         tOnscreenType = 2;
                                     }
                                     break;
-                                case EpisodeNum.SMax:
+                                case EpisodeNum.Episode_Type:
                                     {
                                         tOnscreenType = 3;
                                     }
                                     break;
-                                case EpisodeNum.DD:
+                                case EpisodeNum.EpisodeTotal_Type:
                                     {
                                         tOnscreenType = 4;
                                     }
                                     break;
-                                case EpisodeNum.SD:
+                                case EpisodeNum.Part_Type:
                                     {
                                         tOnscreenType = 5;
                                     }
                                     break;
-                                case EpisodeNum.DDD:
+                                case EpisodeNum.PartTotal_Type:
                                     {
                                         tOnscreenType = 6;
                                     }
@@ -1580,32 +1580,32 @@ namespace FENRIREL.common.xmltv
 
                         switch (tValType)
                         {
-                            case EpisodeNum.Num:
+                            case EpisodeNum.Series_Type:
                                 {
                                     tOnscreenType = 1;
                                 }
                                 break;
-                            case EpisodeNum.SNum:
+                            case EpisodeNum.SeriesTotal_Type:
                                 {
                                     tOnscreenType = 2;
                                 }
                                 break;
-                            case EpisodeNum.SMax:
+                            case EpisodeNum.Episode_Type:
                                 {
                                     tOnscreenType = 3;
                                 }
                                 break;
-                            case EpisodeNum.DD:
+                            case EpisodeNum.EpisodeTotal_Type:
                                 {
                                     tOnscreenType = 4;
                                 }
                                 break;
-                            case EpisodeNum.SD:
+                            case EpisodeNum.Part_Type:
                                 {
                                     tOnscreenType = 5;
                                 }
                                 break;
-                            case EpisodeNum.DDD:
+                            case EpisodeNum.PartTotal_Type:
                                 {
                                     tOnscreenType = 6;
                                 }
@@ -1902,53 +1902,53 @@ namespace FENRIREL.common.xmltv
                         if ((!Regex.IsMatch(iKey, EpisodeNum.DEFAULT_GROUPS_REGEX))
                             && mat.Groups[iKey].Success)
                         {
-                            if (mat.Value.StartsWith(EpisodeNum.DDD_Absolute_Starts_With))
+                            if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                             {
                                 if (0 <= this._SeriesTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SNum, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SeriesTotal_Type, EpisodeNum.Null);
                                     // This inverts the parse offset: the written value is field -
                                     // (1 - mod). For example, series 3 with mod 0 is written as 2.
                                     res += tVal + (this._SeriesTotal - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                             {
                                 if (0 <= this._Series)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Num, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Series_Type, EpisodeNum.Null);
                                     res += tVal + (this._Series - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                             {
                                 if (0 <= this._EpisodeTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.DD, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.EpisodeTotal_Type, EpisodeNum.Null);
                                     res += tVal + (this._EpisodeTotal - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.SD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                             {
                                 if (0 <= this._Episode)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SMax, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Episode_Type, EpisodeNum.Null);
                                     res += tVal + (this._Episode - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                             {
                                 if (0 <= this._PartTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.DDD, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.PartTotal_Type, EpisodeNum.Null);
                                     res += tVal + (this._PartTotal - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
-                            else if (mat.Value.StartsWith(EpisodeNum.DDD_Max_Absolute_Starts_With))
+                            else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                             {
                                 if (0 <= this._Part)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SD, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Part_Type, EpisodeNum.Null);
                                     res += tVal + (this._Part - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
