@@ -23,7 +23,7 @@ namespace FENRIREL.common.xmltv
         public const string Debug = "debug";
 
         private const string Debug_Separator = " | ";
-        private const string Null = "";
+        private const string Empty = "";
 
         private const string Element_EpisodeNum = "episode-num";
         private const string Attr_System = "system";
@@ -31,7 +31,7 @@ namespace FENRIREL.common.xmltv
         private const string Space = " ";
         private const string Dot = ".";
         private const string Divide = "/";
-        private const string Zero_RegexGroup = @"\s*";
+        private const string OptionalSpace_RegexGroup = @"\s*";
         private const string Space_RegexGroup = @"\s+";
         private const string Onscreen_Marker = "'";
         private const string Onscreen_RegexEscape = @"\";
@@ -43,9 +43,9 @@ namespace FENRIREL.common.xmltv
         private const string Onscreen_RegexStart = "(?";
         private const string Onscreen_RegexEnd = @"\d*)";
         private const string Onscreen_RegexCaptureStart = @"\s*((?";
-        private const string STMT_RK_OR = "(";
-        private const string CB_RK = "){0,1}";
-        private const string STMT_RK_End = @")\s*";
+        private const string Onscreen_RegexOptionalStart = "(";
+        private const string Onscreen_RegexOptionalEnd = "){0,1}";
+        private const string Onscreen_RegexCaptureEnd = @")\s*";
 
         private const string Onscreen_NumType_RegEx = @"^(?<type>[SEP](t){0,1})(?<base>\d+)$";
         private const string Onscreen_NumType_GroupName = "type";
@@ -490,7 +490,7 @@ namespace FENRIREL.common.xmltv
         /// <returns></returns>
         public string ToString(string system, string pattern = null)
         {
-            // The system argument picks the output notation. Null or an unknown system returns the
+            // The system argument picks the output notation. Empty or an unknown system returns the
             // raw base value, as the writer below gives it.
             this.Convert(system, pattern, out string iVal, out string iValue);
             return iValue;
@@ -503,9 +503,9 @@ namespace FENRIREL.common.xmltv
         /// <returns></returns>
         public XmlElement Export(XmlDocument doc)
         {
-            // Passing the Null constant gives no recognised system, so the raw base value is
+            // Passing the Empty constant gives no recognised system, so the raw base value is
             // written back, as the writer below gives it.
-            return this.Export(doc, EpisodeNum.Null, null);
+            return this.Export(doc, EpisodeNum.Empty, null);
         }
 
         /// <summary>
@@ -566,7 +566,7 @@ namespace FENRIREL.common.xmltv
         /// </summary>
         private void Convert(string aSystem, string aVal, string aPattern = null)
         {
-            string tAttrVal = EpisodeNum.Null;
+            string tAttrVal = EpisodeNum.Empty;
             if (null != aSystem)
             {
                 tAttrVal = aSystem.Trim().ToLowerInvariant();
@@ -616,7 +616,7 @@ namespace FENRIREL.common.xmltv
             {
                 // Once a setter has cleared the raw value, the numbers are written in the element's
                 // own system.
-                aAttrVal = null == base.Value ? this.GetAttribute(Attr_System) ?? EpisodeNum.Null : EpisodeNum.Null;
+                aAttrVal = null == base.Value ? this.GetAttribute(Attr_System) ?? EpisodeNum.Empty : EpisodeNum.Empty;
             }
 
             switch (aAttrVal.ToLowerInvariant())
@@ -660,9 +660,9 @@ namespace FENRIREL.common.xmltv
         /// </summary>
         private bool Convert_Onscreen(string aVal, out string aSeriesRegEx, out string aEpisodeRegEx, out string aPartRegEx)
         {
-            aSeriesRegEx = EpisodeNum.Null;
-            aEpisodeRegEx = EpisodeNum.Null;
-            aPartRegEx = EpisodeNum.Null;
+            aSeriesRegEx = EpisodeNum.Empty;
+            aEpisodeRegEx = EpisodeNum.Empty;
+            aPartRegEx = EpisodeNum.Empty;
 
             Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
             MatchCollection matches = rex.Matches(aVal);
@@ -873,12 +873,12 @@ namespace FENRIREL.common.xmltv
                     tVal = tVal.ToLowerInvariant();
                     // Spaces in the literal text become a zero-or-more group, which lets input
                     // with different spacing still match.
-                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.OptionalSpace_RegexGroup);
                     tVal += EpisodeNum.Onscreen_RegexStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
                     if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                     {
-                        aSeriesRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aSeriesRegEx += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                     {
@@ -886,7 +886,7 @@ namespace FENRIREL.common.xmltv
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                     {
-                        aEpisodeRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aEpisodeRegEx += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                     {
@@ -894,7 +894,7 @@ namespace FENRIREL.common.xmltv
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                     {
-                        aPartRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aPartRegEx += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                     {
@@ -918,9 +918,9 @@ namespace FENRIREL.common.xmltv
         private bool Convert_OnscreenModular(string aVal, out string aSeriesRegEx, out string aEpisodeRegEx, out string aPartRegEx)
         {
             bool res = false;
-            aSeriesRegEx = EpisodeNum.Null;
-            aEpisodeRegEx = EpisodeNum.Null;
-            aPartRegEx = EpisodeNum.Null;
+            aSeriesRegEx = EpisodeNum.Empty;
+            aEpisodeRegEx = EpisodeNum.Empty;
+            aPartRegEx = EpisodeNum.Empty;
             int iLast = 0;
 
             Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
@@ -1118,12 +1118,12 @@ namespace FENRIREL.common.xmltv
                     String tVal = aVal.Substring(iLast, mat.Index - iLast);
 
                     tVal = tVal.ToLowerInvariant();
-                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.OptionalSpace_RegexGroup);
                     tVal += EpisodeNum.Onscreen_RegexStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
                     if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                     {
-                        aSeriesRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aSeriesRegEx += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                     {
@@ -1131,7 +1131,7 @@ namespace FENRIREL.common.xmltv
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                     {
-                        aEpisodeRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aEpisodeRegEx += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                     {
@@ -1139,7 +1139,7 @@ namespace FENRIREL.common.xmltv
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                     {
-                        aPartRegEx += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aPartRegEx += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                     {
@@ -1165,7 +1165,7 @@ namespace FENRIREL.common.xmltv
         private bool Convert_Onscreen(string aVal, out string aValue)
         {
             bool res = false;
-            aValue = EpisodeNum.Null;
+            aValue = EpisodeNum.Empty;
 
             Regex rex = new Regex(EpisodeNum.Onscreen_Regex);
             MatchCollection matches = rex.Matches(aVal);
@@ -1260,7 +1260,7 @@ namespace FENRIREL.common.xmltv
                     // Existing whitespace classes collapse to a plain space first, so both forms
                     // end up as the same zero-or-more group.
                     tVal = Regex.Replace(tVal, EpisodeNum.Space_RegexGroup, EpisodeNum.Space);
-                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+                    tVal = tVal.Replace(EpisodeNum.Space, EpisodeNum.OptionalSpace_RegexGroup);
 
                     tVal += EpisodeNum.Onscreen_RegexCaptureStart + mat.Value + EpisodeNum.Onscreen_RegexEnd;
 
@@ -1274,16 +1274,16 @@ namespace FENRIREL.common.xmltv
                             tVal2 = tVal2.Replace(c.ToString(), EpisodeNum.Onscreen_RegexEscape + c.ToString());
                         }
                         tVal2 = Regex.Replace(tVal2, EpisodeNum.Space_RegexGroup, EpisodeNum.Space);
-                        tVal2 = tVal2.Replace(EpisodeNum.Space, EpisodeNum.Zero_RegexGroup);
+                        tVal2 = tVal2.Replace(EpisodeNum.Space, EpisodeNum.OptionalSpace_RegexGroup);
 
                         tVal += tVal2;
                     }
 
-                    tVal += EpisodeNum.STMT_RK_End;
+                    tVal += EpisodeNum.Onscreen_RegexCaptureEnd;
 
                     if (mat.Value.StartsWith(EpisodeNum.SeriesTotal_Starts_With))
                     {
-                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aValue += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Series_Starts_With))
                     {
@@ -1291,7 +1291,7 @@ namespace FENRIREL.common.xmltv
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.EpisodeTotal_Starts_With))
                     {
-                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aValue += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Episode_Starts_With))
                     {
@@ -1299,7 +1299,7 @@ namespace FENRIREL.common.xmltv
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.PartTotal_Starts_With))
                     {
-                        aValue += EpisodeNum.STMT_RK_OR + tVal + EpisodeNum.CB_RK;
+                        aValue += EpisodeNum.Onscreen_RegexOptionalStart + tVal + EpisodeNum.Onscreen_RegexOptionalEnd;
                     }
                     else if (mat.Value.StartsWith(EpisodeNum.Part_Starts_With))
                     {
@@ -1758,9 +1758,7 @@ namespace FENRIREL.common.xmltv
         /// </summary>
         private void Convert_Xmltv_ns(string aVal)
         {
-            String tREx = EpisodeNum.XMLTV_ns_RegExMatch;
-
-            Match matches = Regex.Match(aVal.Replace(EpisodeNum.Space, EpisodeNum.Null), tREx);
+            Match matches = Regex.Match(aVal.Replace(EpisodeNum.Space, EpisodeNum.Empty), EpisodeNum.XMLTV_ns_RegExMatch);
 
             if (!matches.Success)
             {
@@ -1833,7 +1831,7 @@ namespace FENRIREL.common.xmltv
         /// </summary>
         private string Convert_Xmltv_ns()
         {
-            String res = EpisodeNum.Null;
+            String res = EpisodeNum.Empty;
 
             if (0 < this._Series)
             {
@@ -1880,7 +1878,7 @@ namespace FENRIREL.common.xmltv
         /// </summary>
         private string Convert_Onscreen(string aVal = null)
         {
-            String res = EpisodeNum.Null;
+            String res = EpisodeNum.Empty;
             if (string.IsNullOrEmpty(aVal))
             {
                 aVal = EpisodeNum.Onscreen_Default_Val;
@@ -1906,7 +1904,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._SeriesTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.SeriesTotal_Type, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Empty).Replace(EpisodeNum.SeriesTotal_Type, EpisodeNum.Empty);
                                     // This inverts the parse offset: the written value is field -
                                     // (1 - mod). For example, series 3 with mod 0 is written as 2.
                                     res += tVal + (this._SeriesTotal - (1 - int.Parse(tMod))).ToString();
@@ -1916,7 +1914,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._Series)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Series_Type, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Empty).Replace(EpisodeNum.Series_Type, EpisodeNum.Empty);
                                     res += tVal + (this._Series - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1924,7 +1922,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._EpisodeTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.EpisodeTotal_Type, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Empty).Replace(EpisodeNum.EpisodeTotal_Type, EpisodeNum.Empty);
                                     res += tVal + (this._EpisodeTotal - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1932,7 +1930,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._Episode)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Episode_Type, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Empty).Replace(EpisodeNum.Episode_Type, EpisodeNum.Empty);
                                     res += tVal + (this._Episode - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1940,7 +1938,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._PartTotal)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.PartTotal_Type, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Empty).Replace(EpisodeNum.PartTotal_Type, EpisodeNum.Empty);
                                     res += tVal + (this._PartTotal - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
@@ -1948,7 +1946,7 @@ namespace FENRIREL.common.xmltv
                             {
                                 if (0 <= this._Part)
                                 {
-                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Null).Replace(EpisodeNum.Part_Type, EpisodeNum.Null);
+                                    string tMod = mat.Value.Replace(EpisodeNum.Onscreen_Marker, EpisodeNum.Empty).Replace(EpisodeNum.Part_Type, EpisodeNum.Empty);
                                     res += tVal + (this._Part - (1 - int.Parse(tMod))).ToString();
                                 }
                             }
