@@ -69,10 +69,10 @@ namespace FENRIREL.common.xmltv {
                 doc = new XmlDocument();
             }
 
-            XmlElement xner = doc.CreateElement(Name);
-            if (xner != null) {
+            XmlElement el = doc.CreateElement(Name);
+            if (el != null) {
                 if (!string.IsNullOrEmpty(this.Value)) {
-                    xner.InnerText = this.Value;
+                    el.InnerText = this.Value;
                 }
 
                 if (validAttrs != null) {
@@ -82,14 +82,14 @@ namespace FENRIREL.common.xmltv {
                             if (!string.IsNullOrWhiteSpace(val)) {
                                 XmlAttribute attr = doc.CreateAttribute(item);
                                 attr.InnerText = val;
-                                xner.Attributes.Append(attr);
+                                el.Attributes.Append(attr);
                             }
                         }
                     }
                 }
             }
 
-            return xner;
+            return el;
         }
 
         public void Import(XmlElement el) {

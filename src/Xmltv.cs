@@ -61,7 +61,7 @@ namespace FENRIREL.common.xmltv {
 			this.name = name;
 		}
 
-		private string _type = "unkown";
+		private string _type = "unknown";
 		public string name { get; set; }
 
 		public override void Import(XmlElement el) {
