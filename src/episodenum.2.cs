@@ -199,7 +199,7 @@ namespace FENRIREL.common.xmltv
 
         public static bool TryParse(string system, string value, out episodenum result)
         {
-            return TryParse(system, value, (string)null, out result);
+            return TryParse(system, value, null, out result);
         }
 
         public static bool TryParse(string systems, string value, string pattern, out episodenum result)

@@ -102,7 +102,7 @@ namespace FENRIREL.common.xmltv
             // The declaration goes before the current root, which is null for a new document, so
             // it lands first and tv is appended after it.
             XmlDeclaration xmlDeclaration = nDoc.CreateXmlDeclaration("1.0", "UTF-8", null);
-            XmlElement rootnode = nDoc.DocumentElement; ;
+            XmlElement rootnode = nDoc.DocumentElement;
 
             nDoc.InsertBefore(xmlDeclaration, rootnode);
             //Create Tv root node
